@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Character2DController {
+	[RequireComponent(typeof(Collider2D))]
+	public class GroundChecker : CollisionChecker {
+
+	}
+}
