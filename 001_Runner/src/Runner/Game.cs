@@ -1,4 +1,3 @@
-using Runner.Achievement;
 using UnityEngine;
 using Runner.Stage;
 

@@ -1,0 +1,11 @@
+/// <summary>
+/// Character skins; the value is the saved int and the index into the skin arrays.
+/// </summary>
+public enum CharacterSelected
+{
+	SkinDefault = 0,
+	Skin1 = 1,
+	Skin2 = 2,
+	Skin3 = 3,
+	Skin4 = 4
+}
