@@ -301,7 +301,8 @@ public class MenuStore : MonoBehaviour
 		_ParachuteContainerAnimator.SetTrigger("FadeIn");
 		// Another screen can ask the store to open straight on the life or coin tab. The parachute
 		// container has just been told to fade in, so it is faded out again and the target
-		// container fades in at once, with no delayed Invoke as in the tab click handlers.
+		// container fades in at once, with no delayed Invoke as in the tab click handlers, so the
+		// switch also ends here.
 		if(Main.Instance.ShowStoreAndLifePack){
 			if(_BtnLifes.GetComponent<SpriteRenderer>().sprite != _SpriteLifesSelected && !_fading){
 	            _fading = true;
@@ -322,6 +323,7 @@ public class MenuStore : MonoBehaviour
 					_LastPressed = _BtnLifes.gameObject;
 				}
 				_LifeContainerAnimator.SetTrigger("FadeIn");
+				_fading = false;
 				// The request flag is cleared so the next opening of the store starts on the
 				// default tab again.
 				Main.Instance.ShowStoreAndLifePack = false;
@@ -347,6 +349,7 @@ public class MenuStore : MonoBehaviour
 					_LastPressed = _BtnCoins.gameObject;
 				}
 				_CoinContainerAnimator.SetTrigger("FadeIn");
+				_fading = false;
 				Main.Instance.ShowStoreAndCoinPack = false;
 			}
 		}
