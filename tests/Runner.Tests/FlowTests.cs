@@ -1,4 +1,6 @@
+using System.IO;
 using Runner;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +94,69 @@ namespace Runner.Tests
 			Assert.Equal(1, PluginCalls("OnDie"));
 			Assert.Equal("Game Over", Application.loadedLevelName);
 			Assert.Equal(way == "too few hearts" ? 0f : 1f, store.FindCurrency("heart").Stock);
+		}
+	
+		[Fact]
+		public void GameOverSavesCoinsBestScoreAndTotalsThenAsksForResultsAfterTheLoseAd()
+		{
+			UserData.SetMettersTotal(100);
+			UserData.SetJumpsTotal(10);
+			UserData.SetPWPUse(3);
+			Run(0);
+			PlayerPrefs.SetInt("BestScore", 2);
+			character.CollectCoin(7);
+			Flick(100);
+			Host.Seconds(1);
+			Caught();
+			UserData.SetPauseState(true);
+			Host.Seconds(2);
+
+			int metres = game.metters;
+			Assert.True(metres > 2);
+			Assert.Equal(7f, store.FindCurrency("coin").Stock);
+			JSONNode saved = JSON.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "store.json")));
+			Assert.Equal("7", saved["Currencies"]["coin"]["Stock"].Value);
+			Assert.Equal(metres, PlayerPrefs.GetInt("BestScore"));
+			Assert.Contains(AndroidPlugin.Calls, c => c.Method == "SubmitScore" && (long)c.Args[1] == metres);
+			Assert.Equal(100 + metres, PlayerPrefs.GetInt("MettersTotal"));
+			Assert.Equal(11, PlayerPrefs.GetInt("JumpsTotal"));
+			Assert.Equal(3, PlayerPrefs.GetInt("PwpUsed"));
+			Assert.Equal(1, PluginCalls("OnDie"));
+			Assert.Equal("Game Over", Application.loadedLevelName);
+			Assert.False(UserData.GetPauseState());
+		}
+
+		/// <summary>Totals one short of each first threshold; this run's metres, a jump and a
+		/// power-up reach them.</summary>
+		static void NearThresholds()
+		{
+			UserData.SetMettersTotal(995);
+			UserData.SetJumpsTotal(99);
+			UserData.SetPWPUse(24);
+		}
+
+		[Fact]
+		public void AchievementsUnlockOnceAndAreNotUnlockedAgainInALaterRun()
+		{
+			NearThresholds();
+			Run(0);
+			Flick(100);
+			UserData.SetPwps(UserData.GetPwps() + 1);
+			Host.Seconds(2);
+			string[] ids = { "ACHIEVEMENT_RUN_1000_ID", "ACHIEVEMENT_JUMP_100_ID", "ACHIEVEMENT_PWP_25_ID" };
+			Assert.Equal(ids, AndroidPlugin.Calls.FindAll(c => c.Method == "UnlockAchievement").ConvertAll(c => (string)c.Args[0]));
+			string[] keys = { "Run1000", "Jump100", "Pwp25" };
+			string[] marks = System.Array.ConvertAll(keys, PlayerPrefs.GetString);
+			Assert.All(marks, m => Assert.Equal("Complete", m));
+
+			Host.Reset();
+			for (int i = 0; i < keys.Length; i++) PlayerPrefs.SetString(keys[i], marks[i]);
+			NearThresholds();
+			Run(0);
+			Flick(100);
+			UserData.SetPwps(UserData.GetPwps() + 1);
+			Host.Seconds(2);
+			Assert.Equal(0, PluginCalls("UnlockAchievement"));
 		}
 	}
 }
