@@ -138,5 +138,101 @@ namespace Runner.Tests
 			Assert.Equal("Menu", Host.Levels.Last());
 			Assert.False(UserData.GetPauseState());
 		}
+	
+		/// <summary>The results level as its scene builds it: the screen's own animator, the
+		/// popup's animator, the buttons with their lights, the texts and the label.</summary>
+		static GameObject BuildResults()
+		{
+			GameObject root = new GameObject("GameOver");
+			root.SetActive(false);
+			root.AddComponent<Animator>();
+			GameOver screen = root.AddComponent<GameOver>();
+			foreach (string name in new[] { "Retry", "Menu", "Achievements", "Store", "LifePack", "CoinPack" })
+			{
+				GameObject button = Child(root, "Btn" + name);
+				Host.Set(screen, "_Btn" + name, button.AddComponent<Button>());
+				if (name.EndsWith("Pack")) continue;
+				GameObject light = Child(button, "Light");
+				light.AddComponent<SpriteRenderer>();
+				Host.Set(screen, "_LightBtn" + name, light);
+			}
+			foreach (string name in new[] { "Score", "BestScore", "Coins", "CoinsTotal", "Lifes" })
+				Host.Set(screen, "_Text" + name, Child(root, name).AddComponent<TextMesh>());
+			Host.Set(screen, "_AnimatorPopup", Child(root, "Popup").AddComponent<Animator>());
+			Child(root, "Labels").AddComponent<SpriteRenderer>();
+			Host.Set(screen, "_LabelsGameOverObject", Part(root, "Labels"));
+			root.SetActive(true);
+			return root;
+		}
+
+		/// <summary>A run of 12 metres whose 5 coins were given to a store that now holds 20,
+		/// with 3 hearts and a best of 40; the results level then starts.</summary>
+		GameObject Results()
+		{
+			store = Boot();
+			store.Give(store.FindCurrency("coin"), 20);
+			store.Give(store.FindCurrency("heart"), 3);
+			PlayerPrefs.SetInt("BestScore", 40);
+			UserData.SetMetters(12);
+			UserData.SetCoins(5);
+			GameObject root = BuildResults();
+			Host.Frame();
+			return root;
+		}
+
+		static string Text(GameObject root, string name)
+		{
+			return Part(root, name).GetComponent<TextMesh>().text;
+		}
+
+		[Fact]
+		public void ResultsCountUpOnceThePopupIsIdle()
+		{
+			GameObject results = Results();
+			Host.Frames(10);
+			Assert.Equal(new[] { "0 m.", "0", "15", "40 m.", "3" }, new[] { "Score", "Coins", "CoinsTotal", "BestScore", "Lifes" }.Select(n => Text(results, n)));
+			Part(results, "Popup").GetComponent<Animator>().Play("idle");
+			Host.Frames(12);
+			Assert.InRange(int.Parse(Text(results, "Score").Split(' ')[0]), 1, 11);
+			Host.Seconds(2);
+			Assert.Equal(new[] { "12 m.", "5", "20" }, new[] { "Score", "Coins", "CoinsTotal" }.Select(n => Text(results, n)));
+		}
+
+		[Fact]
+		public void TapCutsTheOpeningOrShowsTheFinalValuesAtOnce()
+		{
+			GameObject results = Results();
+			Animator animator = results.GetComponent<Animator>();
+			animator.Play("GameOver");
+			Host.SetTouches(new Touch(0, Vector2.zero, TouchPhase.Ended));
+			Host.Frame();
+			Assert.Contains("CutAnim", animator.triggers);
+			Assert.Equal("0 m.", Text(results, "Score"));
+
+			results.SendMessage("ShowPopup");
+			Host.SetTouches(new Touch(0, Vector2.zero, TouchPhase.Ended));
+			Host.Frame();
+			Assert.Equal(new[] { "12 m.", "5", "20" }, new[] { "Score", "Coins", "CoinsTotal" }.Select(n => Text(results, n)));
+			Part(results, "Popup").GetComponent<Animator>().Play("idle");
+			Host.Frames(5);
+			Assert.Equal("12 m.", Text(results, "Score"));
+		}
+
+		[Theory]
+		[InlineData("Retry", "Game", null)]
+		[InlineData("Menu", "Menu", null)]
+		[InlineData("Store", "Menu", "ShowStore")]
+		[InlineData("LifePack", "Menu", "ShowStoreAndLifePack")]
+		[InlineData("CoinPack", "Menu", "ShowStoreAndCoinPack")]
+		[InlineData("Achievements", null, null)]
+		public void ResultButtonsAskForTheirLevelAndStoreFlag(string button, string level, string flag)
+		{
+			GameObject results = Results();
+			Click(Part(results, "Btn" + button));
+			Assert.Equal(level == null ? new string[0] : new[] { level }, Host.Levels);
+			foreach (string f in new[] { "ShowStore", "ShowStoreAndLifePack", "ShowStoreAndCoinPack" })
+				Assert.Equal(f == flag, (bool)typeof(Main).GetProperty(f).GetValue(Main.Instance));
+			Assert.Equal(button == "Achievements" ? 1 : 0, PluginCalls("ShowAchievements"));
+		}
 	}
 }
