@@ -78,6 +78,39 @@ namespace Runner.Tests
 		}
 
 		[Theory]
+		[InlineData("lava")]
+		[InlineData("boar")]
+		[InlineData("cuco")]
+		public void LavaBoarOrCucoCatchAndTheReviveUndoesWhatTheyDid(string by)
+		{
+			Run(1);
+			GameObject catcher = new GameObject(by);
+			catcher.SetActive(false);
+			catcher.AddComponent<BoxCollider2D>();
+			catcher.AddComponent<Animator>();
+			catcher.AddComponent<Rigidbody2D>();
+			if (by == "lava") Host.Set(catcher.AddComponent<LavaScript>(), "_BlupBigPrefab", Host.Prefab("Blup"));
+			if (by == "boar") catcher.AddComponent<WildBoarScript>();
+			if (by == "cuco") catcher.AddComponent<Cuco>();
+			catcher.SetActive(true);
+			if (by == "boar")
+				catcher.SendMessage("OnCollisionEnter2D", new Collision2D { collider = game.CharacterBody });
+			else
+				catcher.SendMessage("OnTriggerEnter2D", by == "lava" ? game.CharacterFeet : game.CharacterBody);
+			Host.Frame();
+			Assert.True(game.Catched);
+			Assert.Equal(by != "lava", game.CharacterRender.enabled);
+			Assert.Equal(by == "lava" ? 45f : 100f, character.RunScript.movementImpulse);
+
+			Click(GameObject.Find("Continue").transform.Find("BtnContinue").gameObject);
+			Host.Seconds(0.5f);
+			Assert.False(game.Catched);
+			Assert.True(game.CharacterRender.enabled);
+			Assert.Equal(by == "boar", catcher == null);
+			Assert.Equal(45f, character.RunScript.movementImpulse);
+		}
+
+		[Theory]
 		[InlineData("exit")]
 		[InlineData("back")]
 		[InlineData("too few hearts")]

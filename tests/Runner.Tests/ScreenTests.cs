@@ -234,5 +234,126 @@ namespace Runner.Tests
 				Assert.Equal(f == flag, (bool)typeof(Main).GetProperty(f).GetValue(Main.Instance));
 			Assert.Equal(button == "Achievements" ? 1 : 0, PluginCalls("ShowAchievements"));
 		}
+	
+		/// <summary>The tutorial prefab: a hand with its animator, three checks, jump twice, slide
+		/// and parachute once, starting after half a second.</summary>
+		static GameObject TutorialPrefab()
+		{
+			GameObject hand = Host.Prefab("Hand");
+			hand.AddComponent<Animator>();
+			GameObject checks = Host.Prefab("Checks");
+			for (int i = 0; i < 3; i++) Child(checks, "Check" + i).AddComponent<SpriteRenderer>();
+			GameObject tutorial = Host.Prefab("Tutorial");
+			TutorialHandler handler = tutorial.AddComponent<TutorialHandler>();
+			object[] fields = { "_TutorialHandPrefab", hand, "_TutorialChecksPrefab", checks, "_StartDelay", 0.5f,
+				"_TutorialJumpTimes", 2, "_TutorialSlideTimes", 1, "_TutorialParachuteTimes", 1 };
+			for (int i = 0; i < fields.Length; i += 2) Host.Set(handler, (string)fields[i], fields[i + 1]);
+			return tutorial;
+		}
+
+		int spawns;
+
+		/// <summary>The spawner's trigger meets the next spawn point; the newest module.</summary>
+		string Spawned()
+		{
+			GameObject point = new GameObject("SpawnPoint");
+			point.layer = CharacterLayer;
+			point.transform.position = new Vector3(50 * ++spawns, 0, 0);
+			spawner.SendMessage("OnTriggerEnter2D", point.AddComponent<BoxCollider2D>());
+			return spawner.getModulesInstantiated()[1].name;
+		}
+
+		/// <summary>Back on the ground after a jump, as gravity would bring it.</summary>
+		void Touchdown()
+		{
+			character.transform.position = new Vector3(character.transform.position.x, 0, 0);
+			character.rigidbody2D.velocity = new Vector2(character.rigidbody2D.velocity.x, 0);
+		}
+
+		[Fact]
+		public void TutorialStepsFollowTheActionsAndTheSpawnerServesTheirModules()
+		{
+			UserData.TutorialStep = TutorialStep.JumpTutorial;
+			StartRun(true, TutorialPrefab());
+			Host.Set(spawner, "m_modulePRFB_Tutorial", new[] { Host.Prefab("Jump"), Host.Prefab("Slide"), Host.Prefab("Parachute") });
+			TutorialHandler handler = game.TutorialHandler;
+			Land();
+			Host.Seconds(1);
+			Animator hand = GameObject.Find("Hand(Clone)").GetComponent<Animator>();
+			List<string> served = new List<string> { Spawned() };
+			Flick(100);
+			Touchdown();
+			Host.Seconds(3.5f);
+			Assert.Equal(TutorialStep.JumpTutorial, UserData.TutorialStep);
+			Flick(100);
+			Touchdown();
+			Host.Seconds(3.5f);
+			served.Add(Spawned());
+			Flick(-100);
+			Host.Seconds(3.5f);
+			served.Add(Spawned());
+			GameObject feet = character.transform.Find("Feet").gameObject;
+			feet.SendMessage("OnCollisionExit2D", new Collision2D { collider = ground.GetComponent<Collider2D>() });
+			character.rigidbody2D.velocity = new Vector2(8, -5);
+			Flick(0);
+			Host.Seconds(3.5f);
+			Assert.Equal(TutorialStep.RunForYourLife, UserData.TutorialStep);
+			Assert.True(UserData.GetTutorialState());
+			Assert.False(hud.transform.Find("Metters").gameObject.activeSelf);
+			served.Add(Spawned());
+
+			Assert.Equal(new[] { "Jump(Clone)", "Slide(Clone)", "Parachute(Clone)", "ModuleEasy(Clone)" }, served);
+			Assert.False(UserData.GetTutorialState());
+			Assert.Equal("Showed", PlayerPrefs.GetString("Tutorial"));
+			Host.Seconds(5);
+			Assert.True(handler == null);
+			Assert.True(hud.transform.Find("Metters").gameObject.activeSelf);
+			Assert.Equal(new[] { "StartJump", "EndJump", "StartSlide", "EndSlide", "StartParachute", "EndParachute", "StartFinish", "EndFinish" }, hand.triggers);
+		}
+
+		[Fact]
+		public void HudShowsMetresAndCoinsAndLightsThePauseButtonUnderTheFinger()
+		{
+			StartRun();
+			Land();
+			character.CollectCoin(1234);
+			Host.Seconds(1);
+			Assert.True(game.metters > 0);
+			Assert.Equal(game.metters + " m.", hud.transform.Find("Metters").GetComponent<TextMesh>().text);
+			Assert.Equal("1,234", hud.transform.Find("Coins").GetComponent<TextMesh>().text);
+			Assert.True(hud.transform.Find("Coins").GetComponent<Animation>().isPlaying);
+
+			GameObject button = hud.transform.Find("BtnPause").gameObject;
+			button.transform.position = Camera.main.transform.position + new Vector3(5, 4, 10);
+			SpriteRenderer light = hud.transform.Find("LightBtnPause").GetComponent<SpriteRenderer>();
+			Host.SetTouches(new Touch(0, Vector2.zero, TouchPhase.Began));
+			button.SendMessage("OnMouseDown");
+			Assert.Equal(0f, light.color.a);
+			for (int i = 0; i < 2; i++)
+			{
+				Host.SetTouches(new Touch(0, Camera.main.WorldToScreenPoint(button.transform.position), TouchPhase.Moved));
+				button.SendMessage("OnMouseDrag");
+			}
+			Host.SetTouches(new Touch(0, Vector2.zero, TouchPhase.Moved));
+			button.SendMessage("OnMouseDrag");
+			Assert.Equal(0.4f, light.color.a, 4);
+			Assert.DoesNotContain("Pause", Host.Levels);
+		}
+
+		[Theory]
+		[InlineData(0.02f, "50.00 FPS", "green")]
+		[InlineData(0.05f, "20.00 FPS", "yellow")]
+		[InlineData(0.2f, "5.00 FPS", "red")]
+		public void FpsCounterShowsTheFrameRateInItsColour(float frameTime, string text, string colour)
+		{
+			GameObject counter = new GameObject("FPS");
+			GUIText label = counter.AddComponent<GUIText>();
+			counter.AddComponent<HUDFPS>();
+			Host.FrameTime = frameTime;
+			try { Host.Seconds(1); }
+			finally { Host.FrameTime = 0.02f; }
+			Assert.Equal(text, label.text);
+			Assert.Equal(typeof(Color).GetProperty(colour).GetValue(null), label.material.color);
+		}
 	}
 }
