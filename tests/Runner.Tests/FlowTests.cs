@@ -160,7 +160,7 @@ namespace Runner.Tests
 		}
 
 		/// <summary>Totals one short of each first threshold; this run's metres, a jump and a
-		/// power-up reach them.</summary>
+		/// power-up (counted as a pickup counts it) reach them.</summary>
 		static void NearThresholds()
 		{
 			UserData.SetMettersTotal(995);
