@@ -57,6 +57,24 @@ namespace Runner.Tests
 			c.transform.parent = parent.transform;
 			return c;
 		}
+
+		/// <summary>An inactive object with the components a script expects to find on Awake.</summary>
+		protected static GameObject Obj(string name, params System.Type[] parts)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			foreach (System.Type t in parts) go.AddComponent(t);
+			return go;
+		}
+
+		/// <summary>Adds the script with its fields to an object from Obj and wakes it.</summary>
+		protected static T With<T>(GameObject go, params object[] fields) where T : Component
+		{
+			T c = go.AddComponent<T>();
+			for (int i = 0; i < fields.Length; i += 2) Host.Set(c, (string)fields[i], fields[i + 1]);
+			go.SetActive(true);
+			return c;
+		}
 	}
 
 	/// <summary>The run itself: the character, the metres and HUD, the swipes, the coins, the
@@ -313,13 +331,7 @@ namespace Runner.Tests
 		/// <summary>A sprite of the character's render with its look script.</summary>
 		static SpriteRenderer Look<T>(params object[] fields) where T : Component
 		{
-			GameObject go = new GameObject(typeof(T).Name);
-			go.SetActive(false);
-			SpriteRenderer renderer = go.AddComponent<SpriteRenderer>();
-			T look = go.AddComponent<T>();
-			for (int i = 0; i < fields.Length; i += 2) Host.Set(look, (string)fields[i], fields[i + 1]);
-			go.SetActive(true);
-			return renderer;
+			return With<T>(Obj(typeof(T).Name, typeof(SpriteRenderer)), fields).GetComponent<SpriteRenderer>();
 		}
 
 		[Fact]
