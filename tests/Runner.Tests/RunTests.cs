@@ -95,6 +95,7 @@ namespace Runner.Tests
 			ReloadGame();
 			Assert.Equal("skin2", game.CharacterRender.sprite.name);
 			Assert.Equal(new Vector3(3.5f, 1.35f, 0), character.transform.position);
+			Assert.Equal("0 m.", Host.Get<TextMesh>(hud, "m_metters").text);
 
 			Land();
 			Host.Seconds(3);

@@ -45,15 +45,15 @@ namespace Runner.GUI
             {
                 if (IxviRo.GetInstance().GetApplicationLanguaje() == "es")
                 {
-                    m_metters.text = value.ToString("#,#").Replace(",", ".") + " m.";
+                    m_metters.text = value.ToString("#,0").Replace(",", ".") + " m.";
                 }
                 else if (IxviRo.GetInstance().GetApplicationLanguaje() == "en")
                 {
-                    m_metters.text = value.ToString("#,#") + " m.";
+                    m_metters.text = value.ToString("#,0") + " m.";
                 }
                 else
                 {
-                    m_metters.text = value.ToString("#,#") + " m.";
+                    m_metters.text = value.ToString("#,0") + " m.";
                 }
             }
         }
