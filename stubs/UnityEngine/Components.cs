@@ -9,22 +9,17 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
-
 	public sealed class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float mass = 1f;
 		public float gravityScale = 1f;
 		public bool isKinematic;
-		public bool fixedAngle;
 
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-
-		public void AddForce(Vector2 force, ForceMode2D mode)
+		/// <summary>A force over one physics step.</summary>
+		public void AddForce(Vector2 force)
 		{
-			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+			velocity += force / mass * Time.fixedDeltaTime;
 		}
 
 		internal void Step(float dt)
@@ -34,46 +29,15 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Bounds
-	{
-		public Vector3 center, size;
-
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-
-		public Vector3 min { get { return center - size / 2f; } }
-		public Vector3 max { get { return center + size / 2f; } }
-
-		public bool Contains(Vector3 p)
-		{
-			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
-		}
-	}
-
 	public sealed class PhysicsMaterial2D : Object
 	{
 		public float friction = 0.4f;
-		public float bounciness;
 	}
 
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 		public PhysicsMaterial2D sharedMaterial = new PhysicsMaterial2D();
-
-		public Rigidbody2D attachedRigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody2D body = t.GetComponent<Rigidbody2D>();
-					if (body != null) return body;
-				}
-				return null;
-			}
-		}
-
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public sealed class BoxCollider2D : Collider2D
@@ -81,20 +45,13 @@ namespace UnityEngine
 		public Vector2 size = Vector2.one;
 		public Vector2 center = Vector2.zero;
 
-		public override Bounds bounds
+		/// <summary>Whether the point lies within the box, in world space.</summary>
+		internal bool Contains(Vector2 point)
 		{
-			get
-			{
-				Vector3 s = transform.lossyScale;
-				Vector3 c = transform.TransformPoint(center);
-				return new Bounds(c, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0f));
-			}
+			Vector3 s = transform.lossyScale;
+			Vector3 c = transform.TransformPoint(center);
+			return Math.Abs(point.x - c.x) <= Math.Abs(size.x * s.x) / 2f && Math.Abs(point.y - c.y) <= Math.Abs(size.y * s.y) / 2f;
 		}
-	}
-
-	public sealed class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
 	}
 
 	public struct ContactPoint2D
@@ -110,11 +67,8 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public ContactPoint2D[] contacts = new ContactPoint2D[0];
-		public Vector2 relativeVelocity;
 
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Joint2D : Behaviour
@@ -126,7 +80,6 @@ namespace UnityEngine
 	{
 		public float distance;
 		public bool collideConnected;
-		public Vector2 anchor;
 		public Vector2 connectedAnchor;
 	}
 
@@ -163,7 +116,7 @@ namespace UnityEngine
 			foreach (GameObject go in World.ActiveObjects())
 				if ((layerMask & (1 << go.layer)) != 0)
 					foreach (BoxCollider2D box in go.GetComponents<BoxCollider2D>())
-						if (box.enabled && box.bounds.Contains(point)) return box;
+						if (box.enabled && box.Contains(point)) return box;
 			return null;
 		}
 
@@ -248,13 +201,9 @@ namespace UnityEngine
 		string m_state = string.Empty;
 
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.RemoveAll(t => t == name); }
 		public void SetBool(string name, bool value) { m_parameters[name] = value; }
 		public bool GetBool(string name) { object v; return m_parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetFloat(string name, float value) { m_parameters[name] = value; }
-		public float GetFloat(string name) { object v; return m_parameters.TryGetValue(name, out v) ? (float)v : 0f; }
-		public void SetInteger(string name, int value) { m_parameters[name] = value; }
-		public int GetInteger(string name) { object v; return m_parameters.TryGetValue(name, out v) ? (int)v : 0; }
 		public void Play(string stateName) { m_state = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_name = m_state }; }
 	}
@@ -263,7 +212,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying;
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public sealed class AudioClip : Object
@@ -287,7 +235,6 @@ namespace UnityEngine
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 	}
 
 	public sealed class Sprite : Object
@@ -303,10 +250,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		public Material material = new Material();
-		public bool isVisible = true;
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -320,7 +264,6 @@ namespace UnityEngine
 		public string text = string.Empty;
 		public Color color = Color.white;
 		public float characterSize = 1f;
-		public int fontSize;
 	}
 
 	public sealed class GUIText : Behaviour

@@ -34,14 +34,10 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Instantiate(original, null); }
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Instantiate(original, (Vector3?)position, rotation);
 		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 		static Object Instantiate(Object original, Vector3? position, Quaternion rotation = default(Quaternion))
 		{
@@ -166,11 +162,6 @@ namespace UnityEngine
 			World.Objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_activeSelf; } }
@@ -191,7 +182,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -310,11 +300,6 @@ namespace UnityEngine
 			return World.ActiveObjects().Where(go => go.tag == tag).ToArray();
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return World.ActiveObjects().FirstOrDefault(go => go.tag == tag);
-		}
-
 		/// <summary>Copies this object, its components and its children without waking them.</summary>
 		internal static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
@@ -374,18 +359,15 @@ namespace UnityEngine
 		public Camera camera { get { return m_gameObject.camera; } }
 		public Animation animation { get { return m_gameObject.animation; } }
 		public GUIText guiText { get { return m_gameObject.guiText; } }
-		public AudioSource audio { get { return m_gameObject.audio; } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
 		internal virtual void Wake() { }
 		internal virtual void ResetState() { }
@@ -407,8 +389,6 @@ namespace UnityEngine
 					Messages.Call(b, value ? "OnEnable" : "OnDisable");
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -431,16 +411,7 @@ namespace UnityEngine
 			m_started = false;
 		}
 
-		public void Invoke(string methodName, float time) { World.Invokes.Add(new World.Invocation(this, methodName, Time.time + time, -1f)); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			World.Invokes.Add(new World.Invocation(this, methodName, Time.time + time, repeatRate));
-		}
-
-		public void CancelInvoke() { World.Invokes.RemoveAll(i => i.Owner == this); }
-		public void CancelInvoke(string methodName) { World.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
-		public bool IsInvoking(string methodName) { return World.Invokes.Any(i => i.Owner == this && i.Method == methodName); }
+		public void Invoke(string methodName, float time) { World.Invokes.Add(new World.Invocation(this, methodName, Time.time + time)); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -449,11 +420,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-
-		public void StopCoroutine(IEnumerator routine) { World.Coroutines.RemoveAll(c => c.Owner == this && c.Routine == routine); }
-		public void StopAllCoroutines() { World.Coroutines.RemoveAll(c => c.Owner == this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -494,7 +460,7 @@ namespace UnityEngine
 			else m_resumeAt = Time.time;
 		}
 
-		internal bool Ready(int frame)
+		internal bool Ready()
 		{
 			if (m_waitFor != null) return m_waitFor.m_done;
 			return Time.time >= m_resumeAt;

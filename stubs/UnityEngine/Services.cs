@@ -11,21 +11,15 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime;
-		public static float unscaledDeltaTime;
 		public static float fixedDeltaTime;
 		public static float timeScale;
-		public static float realtimeSinceStartup;
-		public static int frameCount;
 
 		internal static void Reset()
 		{
 			time = 0f;
 			deltaTime = 0f;
-			unscaledDeltaTime = 0f;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
-			realtimeSinceStartup = 0f;
-			frameCount = 0;
 		}
 	}
 
@@ -35,19 +29,17 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 
 		public Touch(int fingerId, Vector2 position, TouchPhase phase)
 		{
 			this.fingerId = fingerId;
 			this.position = position;
-			this.deltaPosition = Vector2.zero;
 			this.phase = phase;
 		}
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Input
 	{
@@ -59,8 +51,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
-		public static int touchCount { get { return s_touches.Length; } }
-		public static Touch GetTouch(int index) { return s_touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
@@ -88,18 +78,12 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
 
 		public static void SetInt(string key, int value) { s_values[key] = value; }
-		public static void SetFloat(string key, float value) { s_values[key] = value; }
 		public static void SetString(string key, string value) { s_values[key] = value; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return s_values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return s_values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { object v; return s_values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_values.Remove(key); }
 		public static void DeleteAll() { s_values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Application
@@ -145,9 +129,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute
