@@ -36,21 +36,13 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Instantiate(original, (Vector3?)position, rotation);
-		}
-
-		static Object Instantiate(Object original, Vector3? position, Quaternion rotation = default(Quaternion))
-		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = GameObject.CloneTree(source, map);
 			copy.name = source.name + "(Clone)";
-			if (position.HasValue)
-			{
-				copy.transform.position = position.Value;
-				copy.transform.rotation = rotation;
-			}
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Value is Component)
 					Remap(pair.Value, map, 0);
