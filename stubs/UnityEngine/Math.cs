@@ -200,8 +200,8 @@ namespace UnityEngine
 			set { s_seed = value; s_random = new System.Random(value); }
 		}
 
-		/// <summary>An int in [min, max), or min when the range is empty.</summary>
-		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
+		/// <summary>An int in [min, max): a whole draw reduced modulo the span, or min when the range is empty.</summary>
+		public static int Range(int min, int max) { return max <= min ? min : min + s_random.Next() % (max - min); }
 
 		/// <summary>A float in [min, max].</summary>
 		public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }

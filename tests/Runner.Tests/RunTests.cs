@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -308,12 +309,13 @@ namespace Runner.Tests
 		}
 
 		[Fact]
-		public void ModulesShowAtMostOneWeightedPowerUp()
+		public void ModulesShowAtMostOneWeightedPowerUpAndEachCanComeOut()
 		{
 			Begin();
 			string[] names = { "PWPMagnet", "PWPSlowMummy", "PWPSpecialCoin" };
-			int shown = 0;
-			for (int m = 0; m < 40; m++)
+			var seen = new HashSet<string>();
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while (seen.Count < names.Length && clock.ElapsedMilliseconds < 2000)
 			{
 				GameObject module = new GameObject("Module");
 				module.SetActive(false);
@@ -321,12 +323,12 @@ namespace Runner.Tests
 				Host.Set(module.AddComponent<ModuleScript>(), "SpecialObjects", specials);
 				module.SetActive(true);
 				Host.Frame();
-				int active = specials.Count(s => s.activeSelf);
-				Assert.True(active <= 1);
-				shown += active;
-				Thread.Sleep(2);
+				GameObject[] active = specials.Where(s => s.activeSelf).ToArray();
+				Assert.True(active.Length <= 1);
+				seen.UnionWith(active.Select(s => s.name));
+				Thread.Sleep(3);
 			}
-			Assert.InRange(shown, 1, 39);
+			Assert.Equal(names.Length, seen.Count);
 		}
 
 		/// <summary>A sprite of the character's render with its look script.</summary>

@@ -25,8 +25,8 @@ namespace Runner.Tests
 		[Fact]
 		public void SpawnerPicksModulesByMetresAndKeepsTheLastTwo()
 		{
+			Random.seed = 1;
 			Begin();
-			Random.seed = 7;
 			GameObject last = spawner.getModulesInstantiated()[0];
 			Assert.Equal("InitialModule", last.name);
 			for (int i = 1; i <= 12; i++)
