@@ -90,11 +90,10 @@ public class GameOver : MonoBehaviour {
         //MEJOR PUNTUACION, MONEDAS ANTERIORES Y VIDAS
         if (IxviRo.GetInstance().GetApplicationLanguaje() == "es")
         {
-            // "#,#" prints an empty string for 0, so a best score of 0 shows only " m.".
-            _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,#").Replace(",", ".") + " m.";
+            _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,0").Replace(",", ".") + " m.";
             // The starting total is the stock minus this run's coins, so the later count-up to
             // Stock ends on the new total.
-            _TextCoinsTotal.text = (MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()).ToString("#,#").Replace(",", ".");
+            _TextCoinsTotal.text = (MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()).ToString("#,0").Replace(",", ".");
             // Positive hearts are formatted with "#,#", because that format prints an empty string
             // for zero.
             if (MyStore.instance.FindCurrency("heart").Stock > 0)
@@ -103,16 +102,16 @@ public class GameOver : MonoBehaviour {
         }
         else if (IxviRo.GetInstance().GetApplicationLanguaje() == "en")
         {
-            _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,#") + " m.";
-            _TextCoinsTotal.text = (MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()).ToString("#,#");
+            _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,0") + " m.";
+            _TextCoinsTotal.text = (MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()).ToString("#,0");
             if (MyStore.instance.FindCurrency("heart").Stock > 0)
                 _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#");
             else _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString();
         }
         else
         {
-            _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,#") + " m.";
-            _TextCoinsTotal.text = (MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()).ToString("#,#");
+            _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,0") + " m.";
+            _TextCoinsTotal.text = (MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()).ToString("#,0");
             if (MyStore.instance.FindCurrency("heart").Stock > 0)
                 _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#");
             else _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString();
@@ -173,15 +172,15 @@ public class GameOver : MonoBehaviour {
             {
                 if (Language == "es")
                 {
-                    textLabel.text = _ActualCoinNumber.ToString("#,#").Replace(",", ".");
+                    textLabel.text = _ActualCoinNumber.ToString("#,0").Replace(",", ".");
                 }
                 else if (Language == "en")
                 {
-                    textLabel.text = _ActualCoinNumber.ToString("#,#");
+                    textLabel.text = _ActualCoinNumber.ToString("#,0");
                 }
                 else
                 {
-                    textLabel.text = _ActualCoinNumber.ToString("#,#");
+                    textLabel.text = _ActualCoinNumber.ToString("#,0");
                 }
 
                 _ActualCoinNumber++;
@@ -217,15 +216,15 @@ public class GameOver : MonoBehaviour {
             {
                 if (Language == "es")
                 {
-                    textLabel.text = _ActualScoreNumber.ToString("#,#").Replace(",", ".") + " m.";
+                    textLabel.text = _ActualScoreNumber.ToString("#,0").Replace(",", ".") + " m.";
                 }
                 else if (Language == "en")
                 {
-                    textLabel.text = _ActualScoreNumber.ToString("#,#") + " m.";
+                    textLabel.text = _ActualScoreNumber.ToString("#,0") + " m.";
                 }
                 else
                 {
-                    textLabel.text = _ActualScoreNumber.ToString("#,#") + " m.";
+                    textLabel.text = _ActualScoreNumber.ToString("#,0") + " m.";
                 }
                 _ActualScoreNumber++;
                 _TimerScore = 0;
@@ -333,32 +332,32 @@ public class GameOver : MonoBehaviour {
 
             if (Language == "es")
             {
-                _TextScore.text = UserData.GetMetters().ToString("#,#").Replace(",", ".") + " m.";
-                _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,#").Replace(",", ".") + " m.";
-                _TextCoins.text = UserData.GetCoins().ToString("#,#").Replace(",", ".");
+                _TextScore.text = UserData.GetMetters().ToString("#,0").Replace(",", ".") + " m.";
+                _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,0").Replace(",", ".") + " m.";
+                _TextCoins.text = UserData.GetCoins().ToString("#,0").Replace(",", ".");
                 // The total shown here is the full stock, the value the count-up would have
                 // reached.
-                _TextCoinsTotal.text = MyStore.instance.FindCurrency("coin").Stock.ToString("#,#").Replace(",", ".");
+                _TextCoinsTotal.text = MyStore.instance.FindCurrency("coin").Stock.ToString("#,0").Replace(",", ".");
                 if (MyStore.instance.FindCurrency("heart").Stock > 0)
                     _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#").Replace(",", ".");
                 else _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString();
             }
             else if (Language == "en")
             {
-                _TextScore.text = UserData.GetMetters().ToString("#,#") + " m.";
-                _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,#") + " m.";
-                _TextCoins.text = UserData.GetCoins().ToString("#,#");
-                _TextCoinsTotal.text = MyStore.instance.FindCurrency("coin").Stock.ToString("#,#");
+                _TextScore.text = UserData.GetMetters().ToString("#,0") + " m.";
+                _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,0") + " m.";
+                _TextCoins.text = UserData.GetCoins().ToString("#,0");
+                _TextCoinsTotal.text = MyStore.instance.FindCurrency("coin").Stock.ToString("#,0");
                 if (MyStore.instance.FindCurrency("heart").Stock > 0)
                     _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#");
                 else _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString();
             }
             else
             {
-                _TextScore.text = UserData.GetMetters().ToString("#,#") + " m.";
-                _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,#") + " m.";
-                _TextCoins.text = UserData.GetCoins().ToString("#,#");
-                _TextCoinsTotal.text = MyStore.instance.FindCurrency("coin").Stock.ToString("#,#");
+                _TextScore.text = UserData.GetMetters().ToString("#,0") + " m.";
+                _TextBestScore.text = PlayerPrefs.GetInt("BestScore").ToString("#,0") + " m.";
+                _TextCoins.text = UserData.GetCoins().ToString("#,0");
+                _TextCoinsTotal.text = MyStore.instance.FindCurrency("coin").Stock.ToString("#,0");
                 if (MyStore.instance.FindCurrency("heart").Stock > 0)
                     _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#");
                 else _TextLifes.text = MyStore.instance.FindCurrency("heart").Stock.ToString();

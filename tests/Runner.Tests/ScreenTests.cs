@@ -199,6 +199,24 @@ namespace Runner.Tests
 		}
 
 		[Fact]
+		public void ResultsShowZerosForARunWithNoCoinsAndNoBestScore()
+		{
+			store = Boot();
+			UserData.SetMetters(0);
+			UserData.SetCoins(0);
+			GameObject results = BuildResults();
+			Host.Frame();
+			string[] names = { "Score", "Coins", "CoinsTotal", "BestScore" }, zeros = { "0 m.", "0", "0", "0 m." };
+			Assert.Equal(zeros, names.Select(n => Text(results, n)));
+			Part(results, "Popup").GetComponent<Animator>().Play("idle");
+			Host.Frames(3);
+			Assert.Equal(zeros, names.Select(n => Text(results, n)));
+			Host.SetTouches(new Touch(0, Vector2.zero, TouchPhase.Ended));
+			Host.Frame();
+			Assert.Equal(zeros, names.Select(n => Text(results, n)));
+		}
+
+		[Fact]
 		public void TapCutsTheOpeningOrShowsTheFinalValuesAtOnce()
 		{
 			GameObject results = Results();
