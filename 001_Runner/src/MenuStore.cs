@@ -802,13 +802,15 @@ public class MenuStore : MonoBehaviour
     }
 
     /// <summary>
-    /// After unlocking everything, parachute prices are cleared wholesale instead of through
-    /// SetLabels, and every character skin button redraws its own state.
+    /// After unlocking everything, parachute prices are cleared wholesale, the upgrade labels and
+    /// buy buttons are redrawn, and every character skin button redraws its own state.
     /// </summary>
     private void UnlockAllSuccess(Market.ITransaction transaction)
     {
         this.DeleteParachutePrices();
         this.SetProgressBars();
+        this.SetLabels();
+        this.UpdateButtonsBuyUpgrade();
 		this.SetLockParachutes();
 		this.UpdateParachuteSelect();
 		this.UpdateCharacterSelect();

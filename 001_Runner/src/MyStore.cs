@@ -246,7 +246,8 @@ public class MyStore : Store
 	}
 
 	/// <summary>
-	/// Real money: when paid, every skin is owned and every upgrade is at its last level.
+	/// Real money: when paid, every skin is owned, every upgrade is at its last level and the ads
+	/// are removed.
 	/// </summary>
 	public void UnlockAll(TransactionHandler success)
 	{
@@ -298,6 +299,8 @@ public class MyStore : Store
 			Own(p);
 		foreach(Product p in specialCoinUpgrades)
 			Own(p);
+		Own(FindProduct("removeads"));
+		AdsRemoved(transaction);
 	}
 
 	private static void Own(Product product)

@@ -138,6 +138,7 @@ namespace Runner.Tests
 				Assert.True(store.FindProduct(id).IsBought());
 			foreach (var u in Upgrades(store))
 				Assert.True(u.Current().MaxUpgrade);
+			Assert.True(store.FindProduct("removeads").IsBought());
 
 			store.RemoveAds();
 			Assert.True(store.FindProduct("removeads").IsBought());

@@ -278,6 +278,12 @@ namespace Runner.Tests
 				&& store.FindParachuteUpgrades().MaxUpgrade && store.FindSpecialCoinUpgrades().MaxUpgrade);
 			foreach (string bar in new[] { "Magnet", "MummySlow", "Parachute", "SpecialCoin" })
 				Assert.True(Array.TrueForAll(Objs("_ProgressBar" + bar), b => b.activeSelf));
+			foreach (string upgrade in new[] { "Magnet", "Mummy", "Parachute", "SpecialCoin" })
+			{
+				Assert.False(Btn("_BtnBuy" + upgrade + "Upgrade").activeSelf);
+				Assert.Equal("5º", Text("_TextLevel" + upgrade));
+			}
+			Assert.Equal(new object[] { false, false }, AndroidPlugin.Calls.FindAll(c => c.Method == "SetAdsEnabled").ConvertAll(c => c.Args[0]));
 		}
 
 		[Fact]
