@@ -305,9 +305,8 @@ public class CameraMotion : MonoBehaviour
 				// smooth tracking
 				if (Target != null)
 				{
-					Vector3 _clamp = Target.position;
+					Vector3 _clamp = Target.position + m_anchor;
 					Vector3 _position = Vector3.Lerp(transform.position,_clamp,TrackSpeed * Time.fixedDeltaTime);
-					_position += m_anchor;
 					_position = FreezeAxis(_position,_offset);
 					_position = Clamp(_position);
 					transform.position = _position; 
@@ -367,6 +366,7 @@ public class CameraMotion : MonoBehaviour
 	{
 		Vector3 _world = m_camera.ScreenToWorldPoint(position);
 		TouchInstance _b = m_touches.FindLast(x => x.touchId == touchId);
+		if (_b == null) return;
 		TouchInstance _target = new TouchInstance(position,_world,touchId,Time.time,Time.time-_b.time);
 		m_touches.Add(_target);
 		m_touchMoving = true;

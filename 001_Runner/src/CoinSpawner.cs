@@ -30,9 +30,9 @@ public class CoinSpawner : MonoBehaviour {
 			Debug.LogError("CoinPrefab no asignado a CoinSpawner !");
 		}
 
-		// Only warns when all three flags are set; when several are set, line wins over diagonal
+		// Warns when line and diagonal are both set; when several are set, line wins over diagonal
 		// over arc.
-		if( _LineSpawn && _DiagonalSpawn && _ArcSpawn ){
+		if( _LineSpawn && _DiagonalSpawn ){
 			Debug.LogError("LineSpawn y DiagonalSpawn seleccionados a la vez");
 		}
 		if( _LineSpawn ){

@@ -31,7 +31,7 @@ public class CucoReloaded : MonoBehaviour
     {
         if (_InitialDirection != Vector2.zero)
         {
-            // The stored direction is used, not the argument; a zero direction means stopped.
+            // A zero direction means stopped.
             Run(_InitialDirection);
             if (_ClampVelocity)
             {
@@ -177,7 +177,7 @@ public class CucoReloaded : MonoBehaviour
             return;
         }
 
-        rigidbody2D.AddForce(_Impulse * _InitialDirection);
+        rigidbody2D.AddForce(_Impulse * direction);
     }
 
     public void Step(Vector2 direction)
@@ -204,6 +204,7 @@ public class CucoReloaded : MonoBehaviour
     public void ResumeRun()
     {
         _RunPaused = false;
+        _InitialDirection = _LastDirection;
         Run(_LastDirection);
     }
 

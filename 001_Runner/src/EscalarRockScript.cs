@@ -142,19 +142,13 @@ public class EscalarRockScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Undoes the stop in Update, using the same parent tag check so the matching camera flag is
-	/// cleared.
+	/// Undoes the stop in Update. The climbable that ends the climb may not be the one that began
+	/// it, so both camera stop flags are cleared.
 	/// </summary>
 	private void OnAnimationScaleFinish()
 	{
-		if(gameObject.transform.parent.CompareTag("Destrabar"))
-		{
-			Runner.Game.Instance.CameraMotion.setStoppedOneMomentInStone(false);
-		}
-		else
-		{
-			Runner.Game.Instance.CameraMotion.setStoppedOneMomentInPlatform(false);
-		}
+		Runner.Game.Instance.CameraMotion.setStoppedOneMomentInStone(false);
+		Runner.Game.Instance.CameraMotion.setStoppedOneMomentInPlatform(false);
 		Runner.Game.Instance.CameraMotion.Move = true;
 		Runner.Game.Instance.UnfreezeCharacter();
 		Runner.Game.Instance.character.IsScaling = false;

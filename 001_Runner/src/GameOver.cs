@@ -197,7 +197,7 @@ public class GameOver : MonoBehaviour {
             _ActualCoinNumber = (int)(MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins());
             _TimerCoin = 0;
         }
-        else if (total == (int)(MyStore.instance.FindCurrency("coin").Stock - UserData.GetCoins()) && _ShowedCoins == true && _ShowedTotalCoins == false)
+        else if (total == (int)MyStore.instance.FindCurrency("coin").Stock && _ShowedCoins == true && _ShowedTotalCoins == false)
         {
             _ShowedTotalCoins = true;
             _ActualCoinNumber = 0;

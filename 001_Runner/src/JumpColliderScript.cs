@@ -31,10 +31,10 @@ public class JumpColliderScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Example: collider at 10 with destination 30 gives 10 + 15 = 25.
+	/// Example: collider at 10 with destination 30 gives (10 + 30) / 2 = 20.
 	/// </summary>
 	public float middlePointPosition(){
-		return actuallyColliderPosition() + (distanceBetweenPoints()/2);
+		return (actuallyColliderPosition() + distanceBetweenPoints())/2;
 	}
 
 	public float necessaryImpulse(){

@@ -47,16 +47,16 @@ public class MenuContinue : MonoBehaviour {
 
 		//add text cost hearts
 		if(IxviRo.GetInstance().GetApplicationLanguaje() == "es"){
-			// Spanish display swaps the group separator to a dot, e.g. 1234 shows as "1.234". With
-			// "#,#" a value of 0 formats as an empty string.
+			// Spanish display swaps the group separator to a dot, e.g. 1234 shows as "1.234". The
+			// hearts held use "#,0", so 0 shows as "0".
 			_HeartsNeeded.text = CalculateCostOfContinue().ToString("#,#").Replace(",",".");
-			_HeartsHave.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#").Replace(",",".");
+			_HeartsHave.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,0").Replace(",",".");
 		}else if(IxviRo.GetInstance().GetApplicationLanguaje() == "en"){
 			_HeartsNeeded.text = CalculateCostOfContinue().ToString("#,#");
-			_HeartsHave.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#");
+			_HeartsHave.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,0");
 		}else{
 			_HeartsNeeded.text = CalculateCostOfContinue().ToString("#,#");
-			_HeartsHave.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,#");
+			_HeartsHave.text = MyStore.instance.FindCurrency("heart").Stock.ToString("#,0");
 		}
 	}
 	

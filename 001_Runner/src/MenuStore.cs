@@ -377,8 +377,8 @@ public class MenuStore : MonoBehaviour
 	
 	/// <summary>
 	/// Returns the store to the parachute tab so it opens there next time. The visible container is
-	/// found through _LastPressed and faded out, then the parachute container fades in.
-	/// _LastPressed is compared only with the main tab buttons here.
+	/// found through _LastPressed and faded out, then the parachute container fades in. As in the
+	/// tab click handlers, the "more lifes" and "more coins" shortcuts count as their tabs.
 	/// </summary>
 	public void ResetStoreOnClose(){
 		_BtnParachutes.GetComponent<SpriteRenderer>().sprite = _SpriteParachutesSelected;
@@ -390,11 +390,11 @@ public class MenuStore : MonoBehaviour
 			_LastPressed = _BtnParachutes.gameObject;
 
 		}
-		else if(_LastPressed.Equals(_BtnLifes.gameObject)){
+		else if(_LastPressed.Equals(_BtnLifes.gameObject) || _LastPressed.Equals(_BtnMoreLifes.gameObject)){
 			_LifeContainerAnimator.SetTrigger("FadeOut");
 			_LastPressed = _BtnParachutes.gameObject;
 		}
-		else if(_LastPressed.Equals(_BtnCoins.gameObject)){
+		else if(_LastPressed.Equals(_BtnCoins.gameObject) || _LastPressed.Equals(_BtnMoreCoins.gameObject)){
 			_CoinContainerAnimator.SetTrigger("FadeOut");
 			_LastPressed = _BtnParachutes.gameObject;
 		}

@@ -29,7 +29,7 @@ public class ModuleScript : MonoBehaviour {
 				for(int i = 0;i<SpecialObjects.Length;i++)
 				{
 					// The three weights stay the same through the whole loop; when they are all 0,
-					// each pass picks a uniform random object instead.
+					// one uniform random object is picked instead.
 					if(MyStore.instance.FindMagnetUpgrades().Probability >0 
 					   || MyStore.instance.FindSlowMummyUpgrades().Probability >0
 					   || MyStore.instance.FindSpecialCoinUpgrades().Probability >0){
@@ -72,7 +72,7 @@ public class ModuleScript : MonoBehaviour {
 								break;
 							}	
 						}
-						
+						break;
 					}
 					
 				}

@@ -37,7 +37,7 @@ public class PWPSlowMummyReloaded : MonoBehaviour
 				_TempMummy.RestVelocity(_MaxVelocityToRest);
 				_TempMummy.SumDistanceToCharacter(new Vector2(5,0));
 				// Lowers the pursuer's x speed by FactorVelocity now, e.g. 8 with FactorVelocity 3
-				// gives 5; the same amount is taken away again when it ends.
+				// gives 5; the same amount is given back when it ends.
 				p.x -= MyStore.instance.FindSlowMummyUpgrades().FactorVelocity;
 				if(_TempMummy.gameObject.rigidbody2D.velocity != p)
 				{
@@ -56,7 +56,7 @@ public class PWPSlowMummyReloaded : MonoBehaviour
 			_RealTime = 0;
 			if(_TempMummy != null)
 			{
-				_TempMummy.gameObject.rigidbody2D.velocity -= new Vector2(MyStore.instance.FindSlowMummyUpgrades().FactorVelocity,0);
+				_TempMummy.gameObject.rigidbody2D.velocity += new Vector2(MyStore.instance.FindSlowMummyUpgrades().FactorVelocity,0);
 				Runner.Game.Instance.character.IsMummySlowed = false;
 				_TempMummy.SumVelocity(_MaxVelocityToRest);
 				_TempMummy = null;

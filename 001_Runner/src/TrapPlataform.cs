@@ -30,8 +30,8 @@ public class TrapPlataform : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// A feet contact wins over a body contact in the same frame, so the body flag waits until
-		// the delay ends.
+		// A feet contact wins over a body contact in the same frame; when the feet branch fires
+		// after the delay, it also drops the body flag.
 		if (_Collide) {
 			if(timeElapsed >= timeToDestroy){
 				_Animate = true;
@@ -44,6 +44,7 @@ public class TrapPlataform : MonoBehaviour {
 				// retrigger.
 				collider2D.enabled = false;
 				_Collide = false;
+				_CollideWithBody = false;
 			} else {
 				timeElapsed += Time.deltaTime;
 			}

@@ -405,6 +405,8 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { World.Invokes.Add(new World.Invocation(this, methodName, Time.time + time)); }
 
+		public void CancelInvoke(string methodName) { World.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine c = new Coroutine(this, routine);

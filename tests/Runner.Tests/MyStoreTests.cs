@@ -75,6 +75,7 @@ namespace Runner.Tests
 		[Fact]
 		public void PurchaseSavedIsReadBackAfterARestart()
 		{
+			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "store.json"), "");
 			MyStore store = Boot();
 			store.Give(store.FindCurrency("coin"), 500f);
 			store.BuyProduct(t => store.Save(), No, "parachuteskin3", "coin", 200f);

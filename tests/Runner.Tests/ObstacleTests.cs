@@ -41,6 +41,11 @@ namespace Runner.Tests
 			Assert.False(character._TripOver);
 			Host.Seconds(1);
 			Assert.Equal(top, character.velocity.x);
+
+			Add<TripOver>("Rock", "m_mask", CharacterMask).SendMessage("OnTriggerEnter2D", body);
+			x = character.transform.position.x;
+			Host.Seconds(1);
+			Assert.True(character.transform.position.x - x < top / 2);
 		}
 
 		[Fact]
@@ -146,6 +151,7 @@ namespace Runner.Tests
 			RopeScript rope = Rope();
 			GameObject segment = rope.transform.GetChild(0).gameObject;
 			segment.SendMessage("OnCollisionEnter2D", Contact(body));
+			segment.SendMessage("OnCollisionEnter2D", Contact(game.CharacterFeet));
 			Host.Frame();
 			DistanceJoint2D joint = segment.GetComponent<DistanceJoint2D>();
 			Assert.Same(character.rigidbody2D, joint.connectedBody);
@@ -155,7 +161,7 @@ namespace Runner.Tests
 
 			segment.transform.eulerAngles = new Vector3(0, 0, 50);
 			Host.Frame();
-			Assert.False(joint.enabled);
+			Assert.All(segment.GetComponents<DistanceJoint2D>(), j => Assert.False(j.enabled));
 			Assert.Null(segment.GetComponent<RopeChild>());
 			Assert.True(character.velocity.x > max.x);
 			Host.Seconds(1);
@@ -170,9 +176,33 @@ namespace Runner.Tests
 		}
 
 		[Fact]
+		public void ChaserJumpsAtAJumpColliderAndLandsPastTheMiddleOfTheJump()
+		{
+			Running();
+			float x = character.transform.position.x;
+			GameObject jump = Obj("JumpCollider", typeof(BoxCollider2D));
+			jump.tag = "JumpCollider";
+			jump.transform.position = new Vector3(x - 8, 0, 0);
+			With<JumpColliderScript>(jump, "destinyPosition", new Vector2(4, 0));
+			GameObject go = Obj("Cuco", typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Run));
+			go.transform.position = new Vector3(x - 7, 0, 0);
+			Cuco cuco = With<Cuco>(go, "maxDistanceToChar", 10f, "jumpGravity", 3);
+			Host.Frame();
+			cuco.SendMessage("OnTriggerEnter2D", jump.collider2D);
+			Host.Frame();
+			Assert.Equal(3f, go.rigidbody2D.gravityScale);
+			go.transform.position = new Vector3(x - 5, 0, 0);
+			Host.Frame();
+			Assert.Equal(0f, go.rigidbody2D.gravityScale);
+		}
+
+		[Fact]
 		public void CharacterClimbsLedgesAndLowRocksCutTheSlide()
 		{
 			Running();
+			GameObject stone = new GameObject("Stone");
+			stone.tag = "Destrabar";
+			With<EscalarRockScript>(Obj("TriggerEscalar", typeof(BoxCollider2D)), "PlatformMode", true).transform.parent = stone.transform;
 			GameObject parent = new GameObject("Platform");
 			GameObject point = new GameObject("Point");
 			point.transform.position = new Vector3(character.transform.position.x + 2, 3, 0);
@@ -188,6 +218,7 @@ namespace Runner.Tests
 			Host.Frame();
 			Assert.False(character.IsScaling);
 			Assert.True(game.CameraMotion.Move);
+			Assert.False(Host.Get<bool>(game.CameraMotion, "stoppedOneMomentInPlatform"));
 			Assert.True(character.RunScript.isRunning);
 
 			character.transform.position = new Vector3(character.transform.position.x, 0, 0);
@@ -196,6 +227,10 @@ namespace Runner.Tests
 			Assert.True(character.SlideScript.isRunning);
 			rock.SendMessage("OnTriggerEnter2D", body);
 			Assert.False(character.SlideScript.isRunning || character.GetIsSlide());
+			Host.Seconds(0.3f);
+			Flick(-100);
+			Host.Seconds(0.3f);
+			Assert.True(character.SlideScript.isRunning);
 			Host.Seconds(0.6f);
 			Flick(100);
 			Assert.False(rock.collider2D.enabled);
@@ -213,10 +248,13 @@ namespace Runner.Tests
 			boostCharacterVelocity boost = Add<boostCharacterVelocity>("Boost", "duringTime", 1f,
 				"velocityToSum", new Vector2(5, 0), "maxVelocityToSum", new Vector2(5, 0), "m_collisionMask", CharacterMask);
 			boost.SendMessage("OnTriggerEnter2D", body);
+			boost.SendMessage("OnTriggerEnter2D", game.CharacterFeet);
 			Host.Frame();
 			Assert.Equal(max + new Vector2(5, 0), run.obtainMaxVelocity());
 			Assert.True(character.velocity.x > max.x);
-			Host.Seconds(1.2f);
+			Host.Seconds(0.7f);
+			Assert.Equal(max + new Vector2(5, 0), run.obtainMaxVelocity());
+			Host.Seconds(0.5f);
 			Assert.Equal(max, run.obtainMaxVelocity());
 
 			GameObject go = Obj("Cuco", typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Run));
@@ -224,8 +262,9 @@ namespace Runner.Tests
 			go.transform.position = character.transform.position - new Vector3(2, 0, 0);
 			Host.Set(go.GetComponent<Run>(), "m_maximunVelocity", new Vector2(6, 0));
 			With<Cuco>(go, "maxDistanceToChar", 5f);
+			game.Mummy.tag = "Untagged";
 			boostSlowMummies slow = Add<boostSlowMummies>("SlowMummies", "duringTime", 1f, "velocityToRest", new Vector2(1, 0),
-				"maxVelocityToRest", new Vector2(2, 0), "m_collisionMask", CharacterMask, "mummiesToAfect", 1);
+				"maxVelocityToRest", new Vector2(2, 0), "m_collisionMask", CharacterMask, "mummiesToAfect", 2);
 			Host.Frame();
 			slow.SendMessage("OnTriggerEnter2D", body);
 			Host.Frame();
@@ -233,6 +272,7 @@ namespace Runner.Tests
 			Assert.Equal(new Vector2(4, 0), mummy.obtainMaxVelocity());
 			Host.Seconds(MyStore.instance.FindSlowMummyUpgrades().FactorTime + 1.3f);
 			Assert.Equal(new Vector2(6, 0), mummy.obtainMaxVelocity());
+			Assert.Equal(Vector2.zero, go.rigidbody2D.velocity);
 		}
 	}
 }

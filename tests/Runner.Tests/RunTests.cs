@@ -301,8 +301,10 @@ namespace Runner.Tests
 			float time = MyStore.instance.FindSlowMummyUpgrades().FactorTime;
 			Host.Seconds(time - 0.2f);
 			Assert.True(character.IsMummySlowed);
-			Host.Seconds(0.4f);
+			float slowed = chaser.rigidbody2D.velocity.x;
+			for (int i = 0; i < 20 && character.IsMummySlowed; i++) Host.Frame();
 			Assert.False(character.IsMummySlowed);
+			Assert.Equal(slowed + MyStore.instance.FindSlowMummyUpgrades().FactorVelocity, chaser.rigidbody2D.velocity.x, 4);
 			Assert.Equal(max, Host.Get<Vector2>(chaser, "_MaxVelocity"));
 			Assert.Equal(1f, chaser.GetComponent<SpriteRenderer>().color.g);
 			Assert.True(holder == null);

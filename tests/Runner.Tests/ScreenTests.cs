@@ -339,6 +339,8 @@ namespace Runner.Tests
 			Assert.True(game.metters > 0);
 			Assert.Equal(game.metters + " m.", hud.transform.Find("Metters").GetComponent<TextMesh>().text);
 			Assert.Equal("1,234", hud.transform.Find("Coins").GetComponent<TextMesh>().text);
+			Assert.Equal(game.metters, hud.metters);
+			Assert.Equal(1234, hud.coins);
 			Assert.True(hud.transform.Find("Coins").GetComponent<Animation>().isPlaying);
 
 			GameObject button = hud.transform.Find("BtnPause").gameObject;

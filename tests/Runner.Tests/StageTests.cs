@@ -118,6 +118,7 @@ namespace Runner.Tests
 		{
 			Begin();
 			Transform camera = game.CameraMotion.transform;
+			Host.Set(game.CameraMotion, "m_anchor", new Vector3(0, 2, 0));
 			GameObject layer = new GameObject("Hills");
 			Background background = Add<Background>("Background", "m_layers", new[] { new BackgroundLayer(layer.transform, new Vector3(0.5f, 0, 0)) });
 			Land();
@@ -126,6 +127,7 @@ namespace Runner.Tests
 			Host.Seconds(3);
 			float x = character.transform.position.x;
 			Assert.InRange(camera.position.x, x - 3, x);
+			Assert.Equal(character.transform.position.y + 2, camera.position.y, 2);
 			Assert.Equal((camera.position.x - start) / 2, layer.transform.position.x, 3);
 
 			character.transform.position += new Vector3(60, 0, 0);

@@ -304,6 +304,14 @@ namespace Runner.Tests
 			Assert.Equal("FadeOut", upgrades.triggers[^1]);
 			Host.Seconds(0.8f);
 			Assert.Equal(new[] { "FadeIn" }, coins.triggers);
+
+			Animator lifes = M<Animator>("_LifeContainerAnimator");
+			Click(Btn("_BtnMoreLifes"));
+			Host.Seconds(0.8f);
+			Assert.Equal(new[] { "FadeIn" }, lifes.triggers);
+			menu.ResetStoreOnClose();
+			Assert.Equal(new[] { "FadeIn", "FadeOut" }, lifes.triggers);
+			Assert.Equal("FadeIn", parachutes.triggers[^1]);
 		}
 
 		[Fact]

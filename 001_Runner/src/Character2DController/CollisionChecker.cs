@@ -24,11 +24,11 @@ namespace Character2DController {
 
 		/// <summary>
 		/// Enter fires only on a false-to-true change, so a second filtered collider touching while
-		/// already colliding raises no event.
+		/// already colliding raises no event, and a collider that fails the filter leaves the state.
 		/// </summary>
 		protected void OnCollisionEnter2D(Collision2D collision) {
 			bool lastState = m_colliding;
-			m_colliding = Filter(collision);
+			m_colliding = lastState || Filter(collision);
 			if (!lastState && isColliding && enter != null) {
 				enter(this);
 			}

@@ -124,7 +124,7 @@ namespace Character2DController
                     // (18, 16, 14).
                     if (maximunVelocityTemp.x < m_maximunVelocity.x)
                     {
-                        m_maximunVelocity.x -= 2f;
+                        m_maximunVelocity.x = Mathf.Max(m_maximunVelocity.x - 2f, maximunVelocityTemp.x);
                     }
                     else if (maximunVelocityTemp.x >= m_maximunVelocity.x)
                     {
@@ -212,6 +212,7 @@ namespace Character2DController
             maximunVelocityTemp = m_maximunVelocity;
             m_maximunVelocity += quantityToSum;
             duringTime = duringTimee;
+            timeElapsed = 0;
         }
         public virtual void decreaseMaxVelocity(Vector2 quantityToRest)
         {

@@ -110,7 +110,8 @@ namespace Character2DController {
 		public virtual void Move( Vector2 direction, float time ){
 			m_sliding = true;
 			m_direction = direction;
-			// Each call schedules another Stop, so an earlier timer can end a later slide early.
+			// A new timed slide drops the Stop still pending from an earlier one.
+			CancelInvoke("Stop");
 			Invoke("Stop", time);
 		}
 

@@ -139,8 +139,8 @@ namespace Market
 
 		
 		/// <summary>
-		/// Replaces the whole tree with the file's contents. If parsing gives null, the currency
-		/// and product nodes from before are kept.
+		/// Replaces the whole tree with the file's contents. If parsing gives null, the tree from
+		/// before is kept and false is returned.
 		/// </summary>
 		public virtual bool Read(out string errorMsg)
 		{
@@ -155,16 +155,19 @@ namespace Market
 			
 			errorMsg = string.Empty;
 
-			StreamReader sr  = new StreamReader(fPath);
-			m_root = JSON.Parse(sr.ReadToEnd());
+			JSONNode root;
+			using(StreamReader sr  = new StreamReader(fPath))
+				root = JSON.Parse(sr.ReadToEnd());
 
-			if(m_root!=null)
+			if(root==null)
 			{
-				m_currencies 	= m_root["Currencies"];
-				m_products 		= m_root["Products"];
+				errorMsg = "File is empty";
+				return false;
 			}
 
-			sr.Close();
+			m_root			= root;
+			m_currencies 	= m_root["Currencies"];
+			m_products 		= m_root["Products"];
 		
 			return true;
 		}
@@ -178,10 +181,10 @@ namespace Market
 			errorMsg = string.Empty;
 
 			string fPath = Path.Combine(Application.persistentDataPath, m_filePath);
-			StreamWriter sw  = new StreamWriter(fPath);
-			
-			sw.Write(m_root.ToString());
-			sw.Close();
+			// The text is made before the file is opened, so a failure leaves the old file whole.
+			string data = m_root.ToString();
+			using(StreamWriter sw  = new StreamWriter(fPath))
+				sw.Write(data);
 		
 			return true;
 		}

@@ -372,6 +372,7 @@ namespace Runner
 				}else{
 					timerExitTrip = 0;
 					tripOver = false;
+					cont = 0;
 				}
 			}
 		}

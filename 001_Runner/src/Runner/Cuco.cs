@@ -84,8 +84,9 @@ namespace Runner
 
         private void FixedUpdate()
         {
-            // Reaching or passing the player's x counts as a catch, checked every physics step.
-            if (transform.position.x >= Game.Instance.character.transform.position.x)
+            // Reaching or passing the player's x counts as a catch, checked every physics step
+            // while the game is not already in the caught state.
+            if (!Game.Instance.Catched && transform.position.x >= Game.Instance.character.transform.position.x)
             {
                 Catch();
             }

@@ -450,8 +450,8 @@ namespace Runner
 							_Cuco = null;
 						}
 						SetPositionMummyX(character.transform.position.x-10);
-						Camera.main.GetComponent<FadeCamera>().SetScreenOverlayColor(new Color(83,146,147,1));
-                        Camera.main.GetComponent<FadeCamera>().StartFade(new Color(83, 146, 147, 0), 1.0f);
+						Camera.main.GetComponent<FadeCamera>().SetScreenOverlayColor(new Color(83/255f,146/255f,147/255f,1));
+                        Camera.main.GetComponent<FadeCamera>().StartFade(new Color(83/255f, 146/255f, 147/255f, 0), 1.0f);
 						_fadeStarted=false;
 						ReplaceActualModule();
 
@@ -628,8 +628,8 @@ namespace Runner
 		{
 			_reviveTimes++;
 			_fadeStarted = true;
-			Camera.main.GetComponent<FadeCamera>().SetScreenOverlayColor(new Color(83,146,147,0));
-			Camera.main.GetComponent<FadeCamera>().StartFade(new Color(83,146,147,1),0.3f);
+			Camera.main.GetComponent<FadeCamera>().SetScreenOverlayColor(new Color(83/255f,146/255f,147/255f,0));
+			Camera.main.GetComponent<FadeCamera>().StartFade(new Color(83/255f,146/255f,147/255f,1),0.3f);
 			Revive =true;
 			character.animator.SetBool("Revive",Revive);
 			Invoke("ClearRevive",0.5f);

@@ -44,12 +44,13 @@ namespace Runner
 		}
 		
 		/// <summary>
-		/// Each call adds a new joint, so a second hit before release leaves the first joint in
-		/// place.
+		/// The first call adds the joint; a second hit before release sets up the same joint
+		/// again, so releasing it lets go of the runner.
 		/// </summary>
 		public void notifyCollision(Rigidbody2D rig)
 		{
-			ropedj = ropeEnd.AddComponent<DistanceJoint2D>();
+			if(ropedj == null)
+				ropedj = ropeEnd.AddComponent<DistanceJoint2D>();
 			ropedj.distance = 0.2f;
 			ropedj.connectedAnchor = new Vector2(0.56f, 0.91f);
 			ropedj.collideConnected = true;

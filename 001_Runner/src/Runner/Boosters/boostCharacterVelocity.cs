@@ -40,12 +40,10 @@ namespace Runner.Boosters
 		{
 			if(victims.Count != 0 && !finishBoost)
 			{
+				// realTime grows once each step, however many victims entered.
+				realTime += Time.fixedDeltaTime;
 				foreach(Rigidbody2D rig in victims)
 				{
-					// realTime grows once per victim each step, so with two victims the boost ends
-					// twice as fast.
-					realTime += Time.fixedDeltaTime;
-					
 					if(realTime < duringTime && !aplicatedVelocity)
 					{
 

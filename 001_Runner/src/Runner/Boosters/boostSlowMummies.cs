@@ -48,14 +48,11 @@ namespace Runner.Boosters
 		{
 			if(m_mummiesArray != null && !finishBoost)
 			{
-				// mummiesToAfect must not exceed the number of "Momia" objects found, or indexing
-				// fails; the closest come first after OrderMummies.
+				// mummiesToAfect is cut at pickup to the number of "Momia" objects found; the
+				// closest come first after OrderMummies. Time is added once each step.
+				realTime += Time.fixedDeltaTime;
 				for(int i = 0; i < mummiesToAfect; ++i)
 				{
-					// Time is added once per pursuer each step, so the length scales down with
-					// mummiesToAfect, e.g. 2 s with 4 pursuers lasts about 0.5 s.
-					realTime += Time.fixedDeltaTime;
-
 					if(realTime < duringTime && !aplicatedVelocity)
 					{
 						var p = m_mummiesArray[i].mummy.rigidbody2D.velocity;
@@ -87,7 +84,7 @@ namespace Runner.Boosters
 					for(int i = 0; i < mummiesToAfect; ++i)
 					{
 						// Undoes both changes for the same first mummiesToAfect pursuers.
-						m_mummiesArray[i].mummy.rigidbody2D.velocity -= velocityToRest;
+						m_mummiesArray[i].mummy.rigidbody2D.velocity += velocityToRest;
 						m_mummiesArray[i].mummy.GetComponent<Character2DController.Run>().increaseMaxVelocity(maxVelocityToRest);
 					}
 					m_mummiesArray = null;
@@ -109,6 +106,7 @@ namespace Runner.Boosters
 					m_mummiesArray[i].mummy = m_victims[i];
 				}
 				OrderMummies();
+				mummiesToAfect = Mathf.Min(mummiesToAfect, m_victims.Length);
 				finishBoost = false;
 			}
 		}

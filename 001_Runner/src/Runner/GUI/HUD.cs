@@ -37,9 +37,8 @@ namespace Runner.GUI
         {
             get
             {
-                // The setter adds " m." and separators, so int.Parse throws on the text the setter
-                // writes.
-                return int.Parse(m_metters.text);
+                // The setter adds " m." and separators, which are taken out before parsing.
+                return int.Parse(m_metters.text.Replace(" m.", "").Replace(",", "").Replace(".", ""));
             }
             set
             {
@@ -62,8 +61,8 @@ namespace Runner.GUI
         {
             get
             {
-                // Only a plain number parses, so any text with separators throws.
-                return int.Parse(m_coins.text);
+                // The separators the setter writes are taken out before parsing.
+                return int.Parse(m_coins.text.Replace(",", "").Replace(".", ""));
             }
             set
             {
