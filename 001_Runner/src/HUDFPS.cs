@@ -34,8 +34,7 @@ public class HUDFPS : MonoBehaviour
         {
             // Example: 15 frames with a summed rate of 900 average to 60.00 FPS, shown green.
             float fps = fpsAccumulated / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            guiText.text = format;
+            guiText.text = System.String.Format("{0:F2} FPS", fps);
  
             if(fps < 10f)
             {

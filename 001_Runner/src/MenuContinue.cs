@@ -78,7 +78,7 @@ public class MenuContinue : MonoBehaviour {
 	{
 		// Cost doubles with each revive: 2^TimesRevived, so 1 heart on the first continue, then 2,
 		// 4, 8. The float Pow result is cast back to int.
-		return (int) Mathf.Pow(2,(float)Runner.Game.Instance.TimesRevived);
+		return (int) Mathf.Pow(2,Runner.Game.Instance.TimesRevived);
 	}
 	
 	private void ContinueClick(Button button, Vector3 pointer)

@@ -51,7 +51,7 @@ public class MyStoreTest : Store
 		if(productX != null && coins != null)
 		{
 			// Buys 1 of product-1 for 5 coins.
-			TransactionVirtual buyTransaction = new TransactionVirtual((float)5f, 1, productX, coins, false);
+			TransactionVirtual buyTransaction = new TransactionVirtual(5f, 1, productX, coins, false);
 			buyTransaction.Success += ProductXSuccess;
 			buyTransaction.Fail   += ProductXFail;
 			

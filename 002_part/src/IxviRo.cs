@@ -519,11 +519,7 @@ public class IxviRo : MonoBehaviour
 	}
 
 	public bool ShowRate(){
-		bool showed = false;
-
-		showed = true;
-
-		return showed;
+		return true;
 	}
 
 	public int GetRewardAmount(){

@@ -559,7 +559,7 @@ namespace Runner
 			bool _isOverlaping = false;
 			foreach (Camera _camera in Camera.allCameras)
 			{
-				Vector3 _point = (Vector3)_camera.ScreenToWorldPoint(point);
+				Vector3 _point = _camera.ScreenToWorldPoint(point);
 				Collider2D _collider = Physics2D.OverlapPoint(_point,layer);
 				if (_collider != null)
 				{

@@ -294,7 +294,7 @@ namespace Runner
 			{
 				// The sign is placed at the best score measured from the spawn x, the same origin
 				// the metre counter uses.
-				Vector3 pos = new Vector3((float)PlayerPrefs.GetInt("BestScore")+character.transform.position.x, -0.1f, -20f);
+				Vector3 pos = new Vector3(PlayerPrefs.GetInt("BestScore")+character.transform.position.x, -0.1f, -20f);
 				Instantiate(SignPrefab,pos,Quaternion.identity);
 			}
 		}
@@ -762,7 +762,7 @@ namespace Runner
 
 		protected void SaveCoins()
 		{
-			MyStore.instance.Give(MyStore.instance.FindCurrency("coin"),(float)m_character.CoinsCollected());
+			MyStore.instance.Give(MyStore.instance.FindCurrency("coin"),m_character.CoinsCollected());
 			MyStore.instance.Save();
 		}
 		private void BurnCharacter()
@@ -1060,9 +1060,7 @@ namespace Runner
 				{
 					
 					_PwpEffectParts[i].gameObject.SetActive(true);
-					Color colorPart = _PwpEffectParts[i].color;
-					colorPart = _PwpColors[0];
-					_PwpEffectParts[i].color = colorPart;
+					_PwpEffectParts[i].color = _PwpColors[0];
 				}
 			}
 
@@ -1072,9 +1070,7 @@ namespace Runner
 				for(int i=0 ; i< _PwpEffectParts.Length; i++)
 				{
 					_PwpEffectParts[i].gameObject.SetActive(true);
-					Color colorPart = _PwpEffectParts[i].color;
-					colorPart = _PwpColors[1];
-					_PwpEffectParts[i].color = colorPart;
+					_PwpEffectParts[i].color = _PwpColors[1];
 				}
 				Color color = Mummy.GetComponent<SpriteRenderer>().color;
 				color.g=0.5f;
@@ -1086,9 +1082,7 @@ namespace Runner
 				for(int i=0 ; i< _PwpEffectParts.Length; i++)
 				{
 					_PwpEffectParts[i].gameObject.SetActive(true);
-					Color colorPart = _PwpEffectParts[i].color;
-					colorPart = _PwpColors[2];
-					_PwpEffectParts[i].color = colorPart;
+					_PwpEffectParts[i].color = _PwpColors[2];
 				}
 			}
 		}

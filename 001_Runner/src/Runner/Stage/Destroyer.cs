@@ -16,8 +16,7 @@ namespace Runner.Stage
 				// root hierarchy.
 				if(other.gameObject.name != "Barrel" && other.gameObject.name != "Jabali")
 				{
-					Transform other1 = other.transform.root;
-					Destroy(other1.gameObject);
+					Destroy(other.transform.root.gameObject);
 				}
 			}
 		}
