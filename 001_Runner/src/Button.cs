@@ -157,8 +157,8 @@ public class Button : MonoBehaviour
 			position.x = this.transform.position.x;
 			position.y = this.transform.position.y;
 			
-			Vector2 ambit = touch.position - position;
-			float distance = ambit.magnitude;
+			Vector2 offset = touch.position - position;
+			float distance = offset.magnitude;
 			// Using <= means that on a tie the later touch wins.
 			if (distance <= min)
 			{

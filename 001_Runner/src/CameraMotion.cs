@@ -365,10 +365,10 @@ public class CameraMotion : MonoBehaviour
 	private void OnPointerMove(Vector3 position, int touchId)
 	{
 		Vector3 _world = m_camera.ScreenToWorldPoint(position);
-		TouchInstance _b = m_touches.FindLast(x => x.touchId == touchId);
-		if (_b == null) return;
-		TouchInstance _target = new TouchInstance(position,_world,touchId,Time.time,Time.time-_b.time);
-		m_touches.Add(_target);
+		TouchInstance _previous = m_touches.FindLast(x => x.touchId == touchId);
+		if (_previous == null) return;
+		TouchInstance _sample = new TouchInstance(position,_world,touchId,Time.time,Time.time-_previous.time);
+		m_touches.Add(_sample);
 		m_touchMoving = true;
 	}
 	#endregion
@@ -378,19 +378,19 @@ public class CameraMotion : MonoBehaviour
 	{
 		if (m_touches.Count < 2) return;
 
-		TouchInstance _a = m_touches[m_touches.Count-1];
-		List<TouchInstance> _finds = m_touches.FindAll(x => x.touchId == _a.touchId);
+		TouchInstance _current = m_touches[m_touches.Count-1];
+		List<TouchInstance> _finds = m_touches.FindAll(x => x.touchId == _current.touchId);
 		if (_finds.Count < 2) return;
 
-		TouchInstance _b = _finds[_finds.Count-2];
-		TouchInstance _c = m_touches.FindLast(x => x.touchId != _a.touchId);
-		if (_c != null)
+		TouchInstance _previous = _finds[_finds.Count-2];
+		TouchInstance _other = m_touches.FindLast(x => x.touchId != _current.touchId);
+		if (_other != null)
 		{
 			if (Zoom)
 			{
 				// zoom
-				float _originalDis = (_c.world - _b.world).magnitude;
-				float _currentDis = (_c.world - _a.world).magnitude;
+				float _originalDis = (_other.world - _previous.world).magnitude;
+				float _currentDis = (_other.world - _current.world).magnitude;
 				if (m_camera != null)
 				{
 					float _zoom = m_camera.orthographicSize;
@@ -403,7 +403,7 @@ public class CameraMotion : MonoBehaviour
 			}
 		} else if (Move){
 			// move
-			Vector3 _amount = (_b.world - _a.world);
+			Vector3 _amount = (_previous.world - _current.world);
 			Vector3 _position = transform.position + _amount*TouchSensitivity;
 			_position = FreezeAxis(_position,transform.position);
 			_position = Clamp(_position);

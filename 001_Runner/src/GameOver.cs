@@ -271,49 +271,49 @@ public class GameOver : MonoBehaviour {
     private void SetSpanish()
     {
         _LabelsGameOverObject.GetComponent<SpriteRenderer>().sprite = _LabelsGameOver_ES;
-        Vector3 auxvector = _LabelsGameOverObject.transform.localPosition;
-        auxvector.x = -9f;
-        auxvector.y = 8.64f;
-        _LabelsGameOverObject.transform.localPosition = auxvector;
+        Vector3 labelPosition = _LabelsGameOverObject.transform.localPosition;
+        labelPosition.x = -9f;
+        labelPosition.y = 8.64f;
+        _LabelsGameOverObject.transform.localPosition = labelPosition;
 
-        Vector3 auxvector2 = _TextCoins.transform.localPosition;
-        auxvector2.x = -9.58f;
-        auxvector2.y = 7.77f;
-        _TextCoins.transform.localPosition = auxvector2;
+        Vector3 coinsPosition = _TextCoins.transform.localPosition;
+        coinsPosition.x = -9.58f;
+        coinsPosition.y = 7.77f;
+        _TextCoins.transform.localPosition = coinsPosition;
 
-        Vector3 auxvector3 = _TextScore.transform.localPosition;
-        auxvector3.x = -9.6f;
-        auxvector3.y = 9.99f;
-        _TextScore.transform.localPosition = auxvector3;
+        Vector3 scorePosition = _TextScore.transform.localPosition;
+        scorePosition.x = -9.6f;
+        scorePosition.y = 9.99f;
+        _TextScore.transform.localPosition = scorePosition;
 
-        Vector3 auxvector4 = _TextBestScore.transform.localPosition;
-        auxvector4.x = -11.03f;
-        auxvector4.y = 8.89f;
-        _TextBestScore.transform.localPosition = auxvector4;
+        Vector3 bestScorePosition = _TextBestScore.transform.localPosition;
+        bestScorePosition.x = -11.03f;
+        bestScorePosition.y = 8.89f;
+        _TextBestScore.transform.localPosition = bestScorePosition;
     }
 
     private void SetEnglish()
     {
         _LabelsGameOverObject.GetComponent<SpriteRenderer>().sprite = _LabelsGameOver_EN;
-        Vector3 auxvector = _LabelsGameOverObject.transform.localPosition;
-        auxvector.x = -8.66f;
-        auxvector.y = 8.64f;
-        _LabelsGameOverObject.transform.localPosition = auxvector;
+        Vector3 labelPosition = _LabelsGameOverObject.transform.localPosition;
+        labelPosition.x = -8.66f;
+        labelPosition.y = 8.64f;
+        _LabelsGameOverObject.transform.localPosition = labelPosition;
 
-        Vector3 auxvector2 = _TextCoins.transform.localPosition;
-        auxvector2.x = -9.03f;
-        auxvector2.y = 7.77f;
-        _TextCoins.transform.localPosition = auxvector2;
+        Vector3 coinsPosition = _TextCoins.transform.localPosition;
+        coinsPosition.x = -9.03f;
+        coinsPosition.y = 7.77f;
+        _TextCoins.transform.localPosition = coinsPosition;
 
-        Vector3 auxvector3 = _TextScore.transform.localPosition;
-        auxvector3.x = -9.19f;
-        auxvector3.y = 9.99f;
-        _TextScore.transform.localPosition = auxvector3;
+        Vector3 scorePosition = _TextScore.transform.localPosition;
+        scorePosition.x = -9.19f;
+        scorePosition.y = 9.99f;
+        _TextScore.transform.localPosition = scorePosition;
 
-        Vector3 auxvector4 = _TextBestScore.transform.localPosition;
-        auxvector4.x = -10.29f;
-        auxvector4.y = 8.89f;
-        _TextBestScore.transform.localPosition = auxvector4;
+        Vector3 bestScorePosition = _TextBestScore.transform.localPosition;
+        bestScorePosition.x = -10.29f;
+        bestScorePosition.y = 8.89f;
+        _TextBestScore.transform.localPosition = bestScorePosition;
     }
 
 

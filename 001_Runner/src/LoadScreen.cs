@@ -30,10 +30,10 @@ public class LoadScreen : MonoBehaviour, IBXListener
             PlayerPrefs.DeleteAll();
         }
 
-        StartCoroutine(example());
+        StartCoroutine(SetNotificationAndLoad());
     }
 
-    IEnumerator example()
+    IEnumerator SetNotificationAndLoad()
     {
         IxviRo.GetInstance().ClearGameNotifications();
         IxviRo.GetInstance().SetGameNotificationActive(true);

@@ -96,9 +96,9 @@ public class MenuContinue : MonoBehaviour {
 	private void ExitClick(Button button, Vector3 pointer)
 	{
 		SoundManager.Instance.Play ("botonsound");
-		Color color2 = _LightBtnExit.gameObject.GetComponent<SpriteRenderer>().color; 
-		color2.a = 0;
-		_LightBtnExit.gameObject.GetComponent<SpriteRenderer>().color = color2;
+		Color col = _LightBtnExit.gameObject.GetComponent<SpriteRenderer>().color; 
+		col.a = 0;
+		_LightBtnExit.gameObject.GetComponent<SpriteRenderer>().color = col;
 		Runner.Game.Instance.Continue (false);	//cierro menu continue
 		DestroyImmediate (gameObject);
 	}

@@ -237,41 +237,41 @@ public class MenuMain : MonoBehaviour, IBXListener {
 
 	void FadeInStoreAndAchievements()
 	{
-		Color aux = _RendererBtnAchievements.color;
-		Color aux2 = _RendererBtnStore.color;
+		Color achievementsColor = _RendererBtnAchievements.color;
+		Color storeColor = _RendererBtnStore.color;
 		// Steps alpha by 0.02 per frame, about 50 frames for a full fade, then snaps it to exactly
 		// 1.
-		if(aux.a < 1.0f)
+		if(achievementsColor.a < 1.0f)
 		{
-			aux.a +=0.02f;
-			aux2.a +=0.02f;
-			_RendererBtnAchievements.color = aux;
-			_RendererBtnStore.color = aux2;
-		}else if(aux.a !=1.0f)
+			achievementsColor.a +=0.02f;
+			storeColor.a +=0.02f;
+			_RendererBtnAchievements.color = achievementsColor;
+			_RendererBtnStore.color = storeColor;
+		}else if(achievementsColor.a !=1.0f)
 		{
-			aux.a = 1.0f;
-			aux2.a = 1.0f;
-			_RendererBtnAchievements.color = aux;
-			_RendererBtnStore.color = aux2;
+			achievementsColor.a = 1.0f;
+			storeColor.a = 1.0f;
+			_RendererBtnAchievements.color = achievementsColor;
+			_RendererBtnStore.color = storeColor;
 		}
 	}
 	void FadeOutStoreAndAchievements()
 	{
-		Color aux = _RendererBtnAchievements.color;
-		Color aux2 = _RendererBtnStore.color;
+		Color achievementsColor = _RendererBtnAchievements.color;
+		Color storeColor = _RendererBtnStore.color;
 		// Can overshoot below zero by one step before the next frame clamps it to 0.
-		if(aux.a >0)
+		if(achievementsColor.a >0)
 		{
-			aux.a -=0.02f;
-			aux2.a -=0.02f;
-			_RendererBtnAchievements.color = aux;
-			_RendererBtnStore.color = aux2;
-		}else if(aux.a !=0.0f)
+			achievementsColor.a -=0.02f;
+			storeColor.a -=0.02f;
+			_RendererBtnAchievements.color = achievementsColor;
+			_RendererBtnStore.color = storeColor;
+		}else if(achievementsColor.a !=0.0f)
 		{
-			aux.a = 0f;
-			aux2.a = 0f;
-			_RendererBtnAchievements.color = aux;
-			_RendererBtnStore.color = aux2;
+			achievementsColor.a = 0f;
+			storeColor.a = 0f;
+			_RendererBtnAchievements.color = achievementsColor;
+			_RendererBtnStore.color = storeColor;
 		}
 	}
 	/// <summary>

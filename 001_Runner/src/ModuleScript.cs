@@ -25,7 +25,7 @@ public class ModuleScript : MonoBehaviour {
 				UnityEngine.Random.seed = DateTime.Now.Millisecond;
 				// Draws from the summed weights; for example, weights 2, 3 and 5 give a value from
 				// 0 to 9, so the magnet covers 0-1, the slow mummy 2-4 and the special coin 5-9.
-				int CharacterChose = UnityEngine.Random.Range(0,MyStore.instance.FindMagnetUpgrades().Probability + MyStore.instance.FindSlowMummyUpgrades().Probability + MyStore.instance.FindSpecialCoinUpgrades().Probability);
+				int powerUpDraw = UnityEngine.Random.Range(0,MyStore.instance.FindMagnetUpgrades().Probability + MyStore.instance.FindSlowMummyUpgrades().Probability + MyStore.instance.FindSpecialCoinUpgrades().Probability);
 				for(int i = 0;i<SpecialObjects.Length;i++)
 				{
 					// The three weights stay the same through the whole loop; when they are all 0,
@@ -37,23 +37,23 @@ public class ModuleScript : MonoBehaviour {
 						// weight.
 						if(SpecialObjects[i].name=="PWPMagnet")
 						{
-							if(CharacterChose>=0 && CharacterChose < MyStore.instance.FindMagnetUpgrades().Probability)
+							if(powerUpDraw>=0 && powerUpDraw < MyStore.instance.FindMagnetUpgrades().Probability)
 							{
 								SpecialObjects[i].SetActive(true);
 								break;
 							}
 						}else if(SpecialObjects[i].name=="PWPSlowMummy")
 						{
-							if(CharacterChose>=MyStore.instance.FindMagnetUpgrades().Probability 
-							   && CharacterChose < MyStore.instance.FindSlowMummyUpgrades().Probability +MyStore.instance.FindMagnetUpgrades().Probability)
+							if(powerUpDraw>=MyStore.instance.FindMagnetUpgrades().Probability 
+							   && powerUpDraw < MyStore.instance.FindSlowMummyUpgrades().Probability +MyStore.instance.FindMagnetUpgrades().Probability)
 							{
 								SpecialObjects[i].SetActive(true);
 								break;
 							}
 						}else if(SpecialObjects[i].name=="PWPSpecialCoin")
 						{
-							if(CharacterChose>=MyStore.instance.FindMagnetUpgrades().Probability + MyStore.instance.FindSlowMummyUpgrades().Probability  
-							   && CharacterChose < MyStore.instance.FindSlowMummyUpgrades().Probability +MyStore.instance.FindMagnetUpgrades().Probability +	MyStore.instance.FindSpecialCoinUpgrades().Probability)
+							if(powerUpDraw>=MyStore.instance.FindMagnetUpgrades().Probability + MyStore.instance.FindSlowMummyUpgrades().Probability  
+							   && powerUpDraw < MyStore.instance.FindSlowMummyUpgrades().Probability +MyStore.instance.FindMagnetUpgrades().Probability +	MyStore.instance.FindSpecialCoinUpgrades().Probability)
 							{
 								SpecialObjects[i].SetActive(true);
 								break;

@@ -33,15 +33,15 @@ public class PWPSlowMummyReloaded : MonoBehaviour
 			_RealTime+= Time.fixedDeltaTime;
 			if(_RealTime < MyStore.instance.FindSlowMummyUpgrades().FactorTime && !_AplicatedVelocity)
 			{
-				var p = _TempMummy.gameObject.rigidbody2D.velocity;
+				var velocity = _TempMummy.gameObject.rigidbody2D.velocity;
 				_TempMummy.RestVelocity(_MaxVelocityToRest);
 				_TempMummy.SumDistanceToCharacter(new Vector2(5,0));
 				// Lowers the pursuer's x speed by FactorVelocity now, e.g. 8 with FactorVelocity 3
 				// gives 5; the same amount is given back when it ends.
-				p.x -= MyStore.instance.FindSlowMummyUpgrades().FactorVelocity;
-				if(_TempMummy.gameObject.rigidbody2D.velocity != p)
+				velocity.x -= MyStore.instance.FindSlowMummyUpgrades().FactorVelocity;
+				if(_TempMummy.gameObject.rigidbody2D.velocity != velocity)
 				{
-					_TempMummy.gameObject.rigidbody2D.velocity = p;
+					_TempMummy.gameObject.rigidbody2D.velocity = velocity;
 				}
 				_AplicatedVelocity = true;
 			}

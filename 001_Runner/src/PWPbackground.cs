@@ -29,11 +29,11 @@ public class BackgroundLayer
 	/// Moves the layer by the offset scaled per axis, e.g. offset (10,2,0) with scale (0.5,0,0)
 	/// gives (5,0,0).
 	/// </summary>
-	public void Move(Vector3 p)
+	public void Move(Vector3 offset)
 	{
-		var aux = p;
-		aux.Scale(MovementScale);
-		Object.transform.position += aux;
+		var scaledOffset = offset;
+		scaledOffset.Scale(MovementScale);
+		Object.transform.position += scaledOffset;
 	}
 }
 

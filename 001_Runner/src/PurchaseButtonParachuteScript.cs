@@ -9,18 +9,18 @@ public class PurchaseButtonParachuteScript : MonoBehaviour {
     private GameObject LockChain;
     [SerializeField]
     private GameObject LockBackground;
-    private GameObject auxA;
-    private GameObject auxB;
+    private GameObject chainCopy;
+    private GameObject backgroundCopy;
     private bool purchased;
     //compra la skin
     public void StartAnimPurchase(string name)
     {
         // The copies are faded instead of the serialized originals, which are only hidden, so the
         // originals keep their full alpha.
-        auxA = Instantiate(LockChain, LockChain.transform.position, Quaternion.identity) as GameObject;
-        auxB = Instantiate(LockBackground, LockBackground.transform.position, Quaternion.identity) as GameObject;
-        auxA.transform.parent = transform;
-        auxB.transform.parent = transform;
+        chainCopy = Instantiate(LockChain, LockChain.transform.position, Quaternion.identity) as GameObject;
+        backgroundCopy = Instantiate(LockBackground, LockBackground.transform.position, Quaternion.identity) as GameObject;
+        chainCopy.transform.parent = transform;
+        backgroundCopy.transform.parent = transform;
         LockChain.SetActive(false);
         LockBackground.SetActive(false);
         // Update does nothing until this is set, and clears it again once both copies are gone.
@@ -33,33 +33,33 @@ public class PurchaseButtonParachuteScript : MonoBehaviour {
         if(purchased)
         {
             //Modifica la alpha del candado
-            if (auxA.GetComponent<SpriteRenderer>().color.a > 0)
+            if (chainCopy.GetComponent<SpriteRenderer>().color.a > 0)
             {
-                Color auxalpha = auxA.GetComponent<SpriteRenderer>().color;
+                Color auxalpha = chainCopy.GetComponent<SpriteRenderer>().color;
                 auxalpha.a -= 0.1f;
-                auxA.GetComponent<SpriteRenderer>().color = auxalpha;
+                chainCopy.GetComponent<SpriteRenderer>().color = auxalpha;
             }
             //modifica la alpha del fondo del candado
-            else if (auxA.GetComponent<SpriteRenderer>().color.a <= 0 && auxB.GetComponent<SpriteRenderer>().color.a > 0)
+            else if (chainCopy.GetComponent<SpriteRenderer>().color.a <= 0 && backgroundCopy.GetComponent<SpriteRenderer>().color.a > 0)
             {
-                Color auxalpha = auxB.GetComponent<SpriteRenderer>().color;
+                Color auxalpha = backgroundCopy.GetComponent<SpriteRenderer>().color;
                 auxalpha.a -= 0.1f;
-                auxB.GetComponent<SpriteRenderer>().color = auxalpha;
+                backgroundCopy.GetComponent<SpriteRenderer>().color = auxalpha;
             }
                 //destruye el candado cuando no se ve nada, pone las alpha por seguridad a 0
-            else if (auxA.GetComponent<SpriteRenderer>().color.a <= 0 && auxB.GetComponent<SpriteRenderer>().color.a <= 0)
+            else if (chainCopy.GetComponent<SpriteRenderer>().color.a <= 0 && backgroundCopy.GetComponent<SpriteRenderer>().color.a <= 0)
             {
                 // Alpha can end slightly below zero after the steps of 0.1, so it is clamped to 0
                 // before destroying.
-                Color auxalpha = auxB.GetComponent<SpriteRenderer>().color;
+                Color auxalpha = backgroundCopy.GetComponent<SpriteRenderer>().color;
                 auxalpha.a = 0;
-                auxB.GetComponent<SpriteRenderer>().color = auxalpha;
+                backgroundCopy.GetComponent<SpriteRenderer>().color = auxalpha;
 
-                Color auxalpha2 = auxA.GetComponent<SpriteRenderer>().color;
-                auxalpha2.a = 0;
-                auxA.GetComponent<SpriteRenderer>().color = auxalpha2;
-                Destroy(auxA);
-                Destroy(auxB);
+                Color chainColor = chainCopy.GetComponent<SpriteRenderer>().color;
+                chainColor.a = 0;
+                chainCopy.GetComponent<SpriteRenderer>().color = chainColor;
+                Destroy(chainCopy);
+                Destroy(backgroundCopy);
 
                 purchased = false;
             }

@@ -45,7 +45,7 @@ public class TransactionCurrencyExchange : ITransaction{
 	public void Excecute()
 	{
 		// Fail fires only if this flag is still false after the chain.
-		bool fail = false;
+		bool done = false;
 			
 		if(Store.Current.Enough (From, Price))
 			if(Store.Current.Give(To, Give))
@@ -53,10 +53,10 @@ public class TransactionCurrencyExchange : ITransaction{
 				{
 					if(Success != null)
 						Success(this);
-					fail = true;
+					done = true;
 				}
 			
-		if(!fail && Fail != null)
+		if(!done && Fail != null)
 			Fail(this);
 	}
 

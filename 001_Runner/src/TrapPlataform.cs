@@ -20,7 +20,7 @@ public class TrapPlataform : MonoBehaviour {
 	private float frameTime;
 	private float timeElapsed;
 	private bool _Animate;
-	private bool _Collide;
+	private bool _CollideWithFeet;
 	private bool _CollideWithBody;
 
 	void Start () {
@@ -32,7 +32,7 @@ public class TrapPlataform : MonoBehaviour {
 	void Update () {
 		// A feet contact wins over a body contact in the same frame; when the feet branch fires
 		// after the delay, it also drops the body flag.
-		if (_Collide) {
+		if (_CollideWithFeet) {
 			if(timeElapsed >= timeToDestroy){
 				_Animate = true;
 				Vector3 pos = mySpr.gameObject.transform.localPosition;
@@ -43,7 +43,7 @@ public class TrapPlataform : MonoBehaviour {
 				// Collider is turned off so the character falls through and contacts cannot
 				// retrigger.
 				collider2D.enabled = false;
-				_Collide = false;
+				_CollideWithFeet = false;
 				_CollideWithBody = false;
 			} else {
 				timeElapsed += Time.deltaTime;
@@ -81,7 +81,7 @@ public class TrapPlataform : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D cInfo){
 		if(cInfo.collider.gameObject.name == "Feet") {
-			_Collide = true;
+			_CollideWithFeet = true;
 		}
 		else if (cInfo.collider.gameObject.name == "Body") {
 			_CollideWithBody = true;

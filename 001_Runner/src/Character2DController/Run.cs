@@ -207,11 +207,11 @@ namespace Character2DController
         /// Saves the current max before adding, so the end of the boost returns to it. Calling
         /// again during a boost saves the boosted value as the new base.
         /// </summary>
-        public virtual void increaseMaxVelocityForAWhile(Vector2 quantityToSum, float duringTimee)
+        public virtual void increaseMaxVelocityForAWhile(Vector2 quantityToSum, float duration)
         {
             maximunVelocityTemp = m_maximunVelocity;
             m_maximunVelocity += quantityToSum;
-            duringTime = duringTimee;
+            duringTime = duration;
             timeElapsed = 0;
         }
         public virtual void decreaseMaxVelocity(Vector2 quantityToRest)

@@ -62,7 +62,7 @@ namespace Runner
 		#endregion
 
 		#region Properties
-		private float cont;
+		private float tripSlowdown;
 
 		private int JumpTutorialCount;
 
@@ -156,7 +156,7 @@ namespace Runner
 		protected Jump m_jump;
 		protected Crouch m_crouch;
 		protected Run m_run;
-		private UnderObstacleChecker underOCheck;
+		private UnderObstacleChecker underObstacleChecker;
 
 		protected Animator m_animator;
 		public Animator animator { get { return m_animator; } }
@@ -205,7 +205,7 @@ namespace Runner
 			m_jump = GetComponent<Jump>();
 			m_crouch = GetComponent<Crouch>();
 			m_run = GetComponent<Run>();
-			underOCheck = GetComponentInChildren<UnderObstacleChecker>();
+			underObstacleChecker = GetComponentInChildren<UnderObstacleChecker>();
 
 			if (m_groundChecker == null)
 			{
@@ -354,9 +354,9 @@ namespace Runner
 				Vector2 _velocity = rigidbody2D.velocity;
 				if (Mathf.Abs(_velocity.x) > rockTimePenalty)
 				{
-					if ((_velocity.x-cont)*Mathf.Sign(rigidbody2D.velocity.x) >= 0){
-						_velocity.x = (_velocity.x-cont)*Mathf.Sign(rigidbody2D.velocity.x);
-						cont = cont + .3f;
+					if ((_velocity.x-tripSlowdown)*Mathf.Sign(rigidbody2D.velocity.x) >= 0){
+						_velocity.x = (_velocity.x-tripSlowdown)*Mathf.Sign(rigidbody2D.velocity.x);
+						tripSlowdown = tripSlowdown + .3f;
 					}
 				}
 				else 
@@ -372,7 +372,7 @@ namespace Runner
 				}else{
 					timerExitTrip = 0;
 					tripOver = false;
-					cont = 0;
+					tripSlowdown = 0;
 				}
 			}
 		}
@@ -463,7 +463,7 @@ namespace Runner
 		public virtual void Jump(Vector2 direction)
 		{
 			if(groundFix || m_groundChecker.isColliding){
-				if(underOCheck.getCanJump() && !isScaling){
+				if(underObstacleChecker.getCanJump() && !isScaling){
 					Stand();
 					JumpAction = true;
 					SoundManager.Instance.Play("jumpsound");
@@ -545,7 +545,7 @@ namespace Runner
 		{
 			timerExitTrip = 0;
 			tripOver = false;
-			cont = 0;
+			tripSlowdown = 0;
 		}
 
 		public void ClashOnDie()
@@ -554,13 +554,13 @@ namespace Runner
 		}
 
 		#region Methods
-		protected virtual bool Overlap(Vector2 point, int layer)
+		protected virtual bool Overlap(Vector2 point, int layerMask)
 		{
 			bool _isOverlaping = false;
 			foreach (Camera _camera in Camera.allCameras)
 			{
 				Vector3 _point = _camera.ScreenToWorldPoint(point);
-				Collider2D _collider = Physics2D.OverlapPoint(_point,layer);
+				Collider2D _collider = Physics2D.OverlapPoint(_point,layerMask);
 				if (_collider != null)
 				{
 					_isOverlaping = true;

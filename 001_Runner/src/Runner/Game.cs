@@ -908,19 +908,19 @@ namespace Runner
 				if(character.transform.position.x>mettersToSpawnBird)
 				{
 
-					int num=0;
+					int lastSlot=0;
 					// The first spawn, while slot 0 is empty, always fills all three bird slots.
 					// After that, between one and three of the existing birds are reused.
 					if(birds[0]==null)
 					{
-						num=2;
+						lastSlot=2;
 					}
 					else
 					{
-						num = Random.Range(0,3);
+						lastSlot = Random.Range(0,3);
 					}
 
-					for(int i=0;i<=num;i++)
+					for(int i=0;i<=lastSlot;i++)
 					{
 						SpawnBird(i);
 					}
@@ -936,9 +936,9 @@ namespace Runner
 			{
 				if(character.transform.position.x>mettersToSpawnSunLight)
 				{
-					int num = Random.Range(0,3);
+					int extraLights = Random.Range(0,3);
 
-					for(int i=0;i<=num;i++)
+					for(int i=0;i<=extraLights;i++)
 					{
 						SpawnSunLight();
 					}
@@ -953,9 +953,9 @@ namespace Runner
 			{
 				if(character.transform.position.x>mettersToSpawnRockLight)
 				{
-					int num = Random.Range(0,3);
+					int extraLights = Random.Range(0,3);
 
-					for(int i=0;i<=num;i++)
+					for(int i=0;i<=extraLights;i++)
 					{
 						SpawnRockLight();
 					}

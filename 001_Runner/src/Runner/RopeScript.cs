@@ -162,13 +162,13 @@ namespace Runner
 		/// <summary>
 		/// True if any camera finds a collider in the mask under the screen point.
 		/// </summary>
-		bool Overlap(Vector2 point, int layer)
+		bool Overlap(Vector2 point, int layerMask)
 		{
 			bool ret = false;
 			foreach(Camera camera in Camera.allCameras)
 			{
 				Vector3 wp = camera.ScreenToWorldPoint(point);
-				Collider2D col  = Physics2D.OverlapPoint(wp, layer);
+				Collider2D col  = Physics2D.OverlapPoint(wp, layerMask);
 				if(col != null)
 				{
 					ret = true;

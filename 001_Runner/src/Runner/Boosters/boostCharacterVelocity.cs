@@ -23,7 +23,7 @@ namespace Runner.Boosters
 		
 		private float realTime;
 		
-		private Rigidbody2D aux;
+		private Rigidbody2D finishedVictim;
 		
 		private List<Rigidbody2D> m_victims;
 		
@@ -47,14 +47,14 @@ namespace Runner.Boosters
 					if(realTime < duringTime && !aplicatedVelocity)
 					{
 
-						var p = rig.velocity;
+						var velocity = rig.velocity;
 						// The cap is raised along with the speed so the extra velocity is not
 						// clipped; the same amounts are taken away at the end.
 						rig.gameObject.GetComponent<Character2DController.Run>().increaseMaxVelocity(maxVelocityToSum);
-						p += velocityToSum;
-						if(rig.velocity != p)
+						velocity += velocityToSum;
+						if(rig.velocity != velocity)
 						{
-							rig.velocity = p;
+							rig.velocity = velocity;
 						}
 						aplicatedVelocity = true;
 					}
@@ -62,7 +62,7 @@ namespace Runner.Boosters
 					{
 						finishBoost = true;
 						aplicatedVelocity = false;
-						aux = rig;
+						finishedVictim = rig;
 					}
 				}
 				
@@ -70,11 +70,11 @@ namespace Runner.Boosters
 			else if(finishBoost && victims.Count != 0)
 			{
 				realTime =0;
-				if(aux != null)
+				if(finishedVictim != null)
 				{
-					aux.velocity -= velocityToSum;
-					aux.gameObject.GetComponent<Character2DController.Run>().decreaseMaxVelocity(maxVelocityToSum);
-					victims.Remove(aux);
+					finishedVictim.velocity -= velocityToSum;
+					finishedVictim.gameObject.GetComponent<Character2DController.Run>().decreaseMaxVelocity(maxVelocityToSum);
+					victims.Remove(finishedVictim);
 					// All victims are cleared, so the boost applies only to the first set that
 					// entered.
 					victims.Clear();

@@ -55,12 +55,12 @@ namespace Runner.Boosters
 				{
 					if(realTime < duringTime && !aplicatedVelocity)
 					{
-						var p = m_mummiesArray[i].mummy.rigidbody2D.velocity;
+						var velocity = m_mummiesArray[i].mummy.rigidbody2D.velocity;
 						m_mummiesArray[i].mummy.GetComponent<Character2DController.Run>().decreaseMaxVelocity(maxVelocityToRest);
-						p -= velocityToRest;
-						if(m_mummiesArray[i].mummy.rigidbody2D.velocity != p)
+						velocity -= velocityToRest;
+						if(m_mummiesArray[i].mummy.rigidbody2D.velocity != velocity)
 						{
-							m_mummiesArray[i].mummy.rigidbody2D.velocity = p;
+							m_mummiesArray[i].mummy.rigidbody2D.velocity = velocity;
 						}
 						// The flag is set after the last pursuer so that all of them get slowed in
 						// the same step.

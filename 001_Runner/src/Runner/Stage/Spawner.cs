@@ -42,7 +42,7 @@ namespace Runner.Stage
         void Start ()
         {
             _modulesTemp = new GameObject[2];
-            savePosition(initalModule);
+            saveModule(initalModule);
 	    }
 
         void OnTriggerEnter2D(Collider2D other)
@@ -68,7 +68,7 @@ namespace Runner.Stage
                 {
                     GameObject instance = Instantiate(module, sp, module.transform.rotation) as GameObject;
                     m_lastSpawn = sp;
-                    savePosition(instance);
+                    saveModule(instance);
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace Runner.Stage
         /// Keeps the two newest pieces, with the older one in slot 0. With A,B stored, adding C
         /// gives B,C.
         /// </summary>
-        private void savePosition(GameObject mod)
+        private void saveModule(GameObject mod)
         {
             if(_tempIndex < 2)
             {
@@ -101,8 +101,8 @@ namespace Runner.Stage
             }
             else
             {
-                _modulesTemp[_tempIndex - _tempIndex] = _modulesTemp[_tempIndex - (_tempIndex - 1)];
-                _modulesTemp[_tempIndex - (_tempIndex - 1)] = mod;
+                _modulesTemp[0] = _modulesTemp[1];
+                _modulesTemp[1] = mod;
             }
         }
 
